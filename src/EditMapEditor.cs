@@ -888,7 +888,7 @@ public class EditMapEditor : EffectWidget {
     }
     #endregion
 
-    private RectTransform Adaptive;
+    private GameObject Adaptive;
     RectTransform mEdit;
 
     EditFixation3D sEditFixation3D;

@@ -31,7 +31,7 @@ public class GameApplication : MTApplicationImp
         SampleSound2D.OnKey2AudioNoParam = Sound2DKey2AudioProxy.OnKey2AudioNoParam;
 
         ///////////////////////// Login
-        Login();
+        Login(GameArchives.GameCenterLoadScores);
 
         Input.multiTouchEnabled = false;
 

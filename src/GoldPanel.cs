@@ -45,7 +45,7 @@ public class GoldPanel : MonoBehaviour
         {
             // Each click opens a new SkinPanel under the object named "Canvas", so repeated clicks
             // can stack several of them.
-            SkinPanel SkinEditor = PanelManager.Create<SkinPanel>("UI/Prefab/SkinPanel", GameObject.Find("Canvas"), null, PanelManager.CloseType.None, 0.9f, Ease.InOutSine, null, 0f);
+            SkinPanel SkinEditor = PanelManager.Create<SkinPanel>("UI/Prefabs/SkinPanel", GameObject.Find("Canvas"), null, PanelManager.CloseType.None, 0.9f, Ease.InOutSine, null, 0f);
             EventOpenShop?.Invoke(SkinEditor);
         }
     }

@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine (UnityEngine): ScriptableObject, a data asset (loaded from JSON by Resources).
+using System;
+
+namespace UnityEngine
+{
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject
+        {
+            return (T)CreateInstance(typeof(T));
+        }
+
+        internal static ScriptableObject CreateInstance(Type type)
+        {
+            return (ScriptableObject)Activator.CreateInstance(type, true);
+        }
+    }
+}
