@@ -86,9 +86,8 @@ public class CommodityItem : MonoBehaviour
         else //未拥有
         {
             is_equip.gameObject.SetActive(false);
-            // Called without the second argument, UnlockModel here only decides whether the "new"
-            // badge shows.
-            isnew.gameObject.SetActive(GameArchives.UnlockModel(mSkinData.key));
+            // With isShop false, UnlockModel here only decides whether the "new" badge shows.
+            isnew.gameObject.SetActive(GameArchives.UnlockModel(mSkinData.key, false));
             // Ad progress is stored per skin under "GA-AdsTimes" plus the skin key, so it survives
             // restarts and is counted separately for each skin.
             AdsTimes = PlayerPrefs.GetInt("GA-AdsTimes" + mSkinData.key, 0);

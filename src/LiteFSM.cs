@@ -14,12 +14,6 @@ namespace MT
         {
             set { mNextState = value; }
         }
-
-        // Null until the first switch.
-        public LiteFSMState CurrentState
-        {
-            get { return mCurrentState; }
-        }
         #endregion
 
         #region 功能函数

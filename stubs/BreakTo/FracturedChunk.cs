@@ -7,16 +7,12 @@ namespace BreakTo.Pieces
     {
         public Vector3 LastImpactPosition { get; private set; }
         public float LastImpactForce { get; private set; }
-        public float LastImpactRadius { get; private set; }
-        public bool LastImpactAlsoFreeChunks { get; private set; }
         public int ImpactCount { get; private set; }
 
         public void Impact(Vector3 hitPos, float explosionForce, float radius, bool alsoImpactFreeChunks)
         {
             LastImpactPosition = hitPos;
             LastImpactForce = explosionForce;
-            LastImpactRadius = radius;
-            LastImpactAlsoFreeChunks = alsoImpactFreeChunks;
             ImpactCount++;
         }
     }

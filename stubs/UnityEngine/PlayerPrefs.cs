@@ -68,6 +68,12 @@ namespace UnityEngine
             sStrings[key] = value;
         }
 
+        public static void DeleteAll()
+        {
+            sInts = new Dictionary<string, int>();
+            sStrings = new Dictionary<string, string>();
+        }
+
         public static void Save()
         {
             Load();
