@@ -8,11 +8,10 @@ namespace UnityEngine
 {
     public enum LogType
     {
-        Error,
-        Assert,
-        Warning,
-        Log,
-        Exception
+        Error = 0,
+        Warning = 2,
+        Log = 3,
+        Exception = 4
     }
 
     public static class Application
@@ -41,15 +40,7 @@ namespace UnityEngine
         // ISO 639-1 code of the UI culture -> SystemLanguage name.
         static readonly Dictionary<string, string> sLanguages = new Dictionary<string, string>
         {
-            { "af", "Afrikaans" }, { "ar", "Arabic" }, { "eu", "Basque" }, { "be", "Belarusian" }, { "bg", "Bulgarian" },
-            { "ca", "Catalan" }, { "zh", "Chinese" }, { "cs", "Czech" }, { "da", "Danish" }, { "nl", "Dutch" },
-            { "en", "English" }, { "et", "Estonian" }, { "fo", "Faroese" }, { "fi", "Finnish" }, { "fr", "French" },
-            { "de", "German" }, { "el", "Greek" }, { "he", "Hebrew" }, { "hu", "Hungarian" }, { "is", "Icelandic" },
-            { "id", "Indonesian" }, { "it", "Italian" }, { "ja", "Japanese" }, { "ko", "Korean" }, { "lv", "Latvian" },
-            { "lt", "Lithuanian" }, { "nb", "Norwegian" }, { "nn", "Norwegian" }, { "no", "Norwegian" }, { "pl", "Polish" },
-            { "pt", "Portuguese" }, { "ro", "Romanian" }, { "ru", "Russian" }, { "sr", "SerboCroatian" }, { "hr", "SerboCroatian" },
-            { "sk", "Slovak" }, { "sl", "Slovenian" }, { "es", "Spanish" }, { "sv", "Swedish" }, { "th", "Thai" },
-            { "tr", "Turkish" }, { "uk", "Ukrainian" }, { "vi", "Vietnamese" }, { "hi", "Hindi" }
+            { "zh", "Chinese" }, { "en", "English" }
         };
 
         public static SystemLanguage systemLanguage

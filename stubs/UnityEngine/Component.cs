@@ -89,11 +89,6 @@ namespace UnityEngine
             EngineLoop.AddInvoke(this, methodName, time, repeatRate);
         }
 
-        public void CancelInvoke()
-        {
-            EngineLoop.CancelInvoke(this, null);
-        }
-
         public void CancelInvoke(string methodName)
         {
             EngineLoop.CancelInvoke(this, methodName);
@@ -120,11 +115,6 @@ namespace UnityEngine
                 return null;
             }
             return StartCoroutine((IEnumerator)method.Invoke(this, null));
-        }
-
-        public void StopAllCoroutines()
-        {
-            EngineLoop.StopCoroutines(this);
         }
         #endregion
     }

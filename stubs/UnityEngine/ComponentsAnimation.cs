@@ -18,13 +18,6 @@ namespace UnityEngine
         {
             mIntegers[name] = value;
         }
-
-        public int GetInteger(string name)
-        {
-            int value;
-            mIntegers.TryGetValue(name, out value);
-            return value;
-        }
     }
 
     public class RuntimeAnimatorController : Object

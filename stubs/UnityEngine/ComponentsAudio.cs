@@ -18,11 +18,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool isPlaying { get { return mPlaying; } }
 
-        public void Play()
-        {
-            mPlaying = true;
-        }
-
         public void PlayDelayed(float delay)
         {
             mPlaying = true;

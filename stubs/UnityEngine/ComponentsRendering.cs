@@ -108,11 +108,6 @@ namespace UnityEngine
         {
             Array.Copy(positions, mPositions, Math.Min(positions.Length, mPositions.Length));
         }
-
-        public Vector3 GetPosition(int index)
-        {
-            return mPositions[index];
-        }
     }
 
     public class TrailRenderer : Renderer

@@ -38,7 +38,6 @@ namespace UnityEngine
         bool mIsDone;
 
         public bool isDone { get { return mIsDone; } }
-        public float progress { get { return mIsDone ? 1f : 0f; } }
 
         internal void SetDone()
         {

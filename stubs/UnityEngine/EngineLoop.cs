@@ -238,15 +238,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in sCoroutines)
-            {
-                if (ReferenceEquals(c.mOwner, owner))
-                    c.mDone = true;
-            }
-        }
-
         // Runs until the next yield; a yielded IEnumerator runs nested.
         static void Step(Coroutine c)
         {

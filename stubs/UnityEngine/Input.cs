@@ -13,12 +13,7 @@ namespace UnityEngine
 
         public static bool multiTouchEnabled { get; set; }
 
-        public static bool GetKeyDown(KeyCode key)
-        {
-            return sDown.Contains(key);
-        }
-
-        // Key names as the engine writes them: "c", "space", "1".
+        // Key names as the engine writes them, e.g. "c".
         public static bool GetKeyDown(string name)
         {
             KeyCode key;
@@ -32,10 +27,7 @@ namespace UnityEngine
 
         static bool TryKeyCode(string name, out KeyCode key)
         {
-            string n = name.Replace(" ", "");
-            if (n.Length == 1 && char.IsDigit(n[0]))
-                n = "Alpha" + n;
-            return Enum.TryParse<KeyCode>(n, true, out key);
+            return Enum.TryParse<KeyCode>(name, true, out key);
         }
 
         // A pressed key is down on the next frame and up on the frame after.

@@ -135,16 +135,6 @@ namespace UnityEngine
             return Clone(original, null, false);
         }
 
-        public static Object Instantiate(Object original, Transform parent)
-        {
-            return Clone(original, parent, true);
-        }
-
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Clone(original, null, false);
-        }
-
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
             return (T)Clone(original, parent, true);

@@ -3,17 +3,9 @@ namespace UnityEngine
 {
     public struct Ray
     {
-        Vector3 m_Origin;
-        Vector3 m_Direction;
-
         public Ray(Vector3 origin, Vector3 direction)
         {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
         }
-
-        public Vector3 origin { get { return m_Origin; } set { m_Origin = value; } }
-        public Vector3 direction { get { return m_Direction; } set { m_Direction = value.normalized; } }
     }
 
     public struct RaycastHit
@@ -25,10 +17,6 @@ namespace UnityEngine
     public struct LayerMask
     {
         int m_Mask;
-
-        public int value { get { return m_Mask; } set { m_Mask = value; } }
-
-        public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
 
         public static implicit operator LayerMask(int intVal)
         {

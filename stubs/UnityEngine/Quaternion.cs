@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): Quaternion, rotations with real math (Euler order Z, X, Y as in Unity).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -189,11 +188,6 @@ namespace UnityEngine
             Vector3 u = new Vector3(q.x, q.y, q.z);
             Vector3 t = Vector3.Cross(u, v) * 2f;
             return v + t * q.w + Vector3.Cross(u, t);
-        }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
         }
     }
 }

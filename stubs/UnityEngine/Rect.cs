@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine (UnityEngine): Rect, a 2D rectangle.
-using System.Globalization;
-
 namespace UnityEngine
 {
     public struct Rect
@@ -22,10 +20,5 @@ namespace UnityEngine
         public float y { get { return m_YMin; } set { m_YMin = value; } }
         public float width { get { return m_Width; } set { m_Width = value; } }
         public float height { get { return m_Height; } set { m_Height = value; } }
-
-        public override string ToString()
-        {
-            return string.Format(CultureInfo.InvariantCulture, "(x:{0:F2}, y:{1:F2}, width:{2:F2}, height:{3:F2})", x, y, width, height);
-        }
     }
 }

@@ -42,7 +42,6 @@ namespace UnityEngine
         }
 
         public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
         public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Matrix4x4 localToWorldMatrix
@@ -148,28 +147,6 @@ namespace UnityEngine
         {
             foreach (Transform child in mChildren.ToArray())
                 child.SetParent(null, true);
-        }
-
-        // Direct children by name; a path "a/b" goes down one name a level.
-        public Transform Find(string n)
-        {
-            Transform current = this;
-            foreach (string part in n.Split('/'))
-            {
-                Transform next = null;
-                foreach (Transform child in current.mChildren)
-                {
-                    if (child.name == part)
-                    {
-                        next = child;
-                        break;
-                    }
-                }
-                if (next == null)
-                    return null;
-                current = next;
-            }
-            return current;
         }
 
         // Moves this under parent (last child) without changing local values or sending messages.

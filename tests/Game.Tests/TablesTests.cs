@@ -21,6 +21,13 @@ namespace Game.Tests
                 Assert.NotNull(SoundTemplate.Tem(SkinTemplate.Tem(id).Sound));
             Assert.NotEmpty(ExpTemplate.Lis());
             Assert.NotEmpty(MapTemplate.Lis());
+
+            GameSetting setting = GameSetting.Instance;
+            Assert.Equal(2, setting.MapCount);
+            Assert.Equal(setting.MapCount, setting.FogColor.Count);
+            Assert.Equal(0.9f, setting.FogColor[1].r);
+            Assert.Equal(new[] { 1, 2, 3 }, setting.FocoEnergiaInfos.ConvertAll(f => f.HitBoss));
+            Assert.Equal(60f, setting.CameraMoveSpeed);
         }
 
         [Fact]

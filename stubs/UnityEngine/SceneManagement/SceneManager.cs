@@ -22,11 +22,6 @@ namespace UnityEngine.SceneManagement
 
         static List<PendingLoad> sPending = new List<PendingLoad>();
 
-        public static void LoadScene(string sceneName)
-        {
-            LoadScene(sceneName, LoadSceneMode.Single);
-        }
-
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             Load(sceneName, mode);

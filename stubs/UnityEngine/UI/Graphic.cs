@@ -46,6 +46,5 @@ namespace UnityEngine.UI
 
     public class RawImage : MaskableGraphic
     {
-        public Texture texture { get; set; }
     }
 }
