@@ -71,7 +71,7 @@ public class BrokenControl : MonoBehaviour
     {
         if (sFracturedChunk)
         {
-            GameApplication.Instance.TapticImpact(MTApplication.TapticImpactType.Heavy);
+            GameApplication.Instance.TapticImpact(ImpactType);
             // IsBroken and the event fire before the pieces fly, so listeners see the state before
             // the impact.
             IsBroken = true;

@@ -37,9 +37,7 @@ public class CameraMove : MonoBehaviour
         Vector3 targetPos = Target.transform.localToWorldMatrix.MultiplyPoint(TargetOffset);
 
         Vector3 position = targetPos + new Vector3(0, Height, 0);
-        // The initial snap offsets along X, while LateUpdate offsets along Z, so the first frame
-        // and the followed pose differ by 90 degrees of yaw.
-        position += Quaternion.Euler(0, Angle, 0) * new Vector3(Distance, 0, 0);
+        position += Quaternion.Euler(0, Angle, 0) * new Vector3(0, 0, Distance);
         transform.position = position;
         transform.LookAt(targetPos, Vector3.up);
 

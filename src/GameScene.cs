@@ -349,7 +349,8 @@ public class GameScene : SceneBase
         GameApplication.Instance.TapticImpact(MTApplication.TapticImpactType.Light);
         if (IsGod)
         {
-            Vector3 oldRange = sShakeObj.shakeRange;
+            // The range EnterGod set, not the current one, which may still be an earlier shot's kick.
+            Vector3 oldRange = new Vector3(0.01f, 0.01f, 0.01f);
             sShakeObj.shakeRange = new Vector3(0.01f, 0.05f, 0f);
             Singleton<TimerManager>.Instance.DoOnce(100, delegate
             {
@@ -457,12 +458,13 @@ public class GameScene : SceneBase
             sPopupScorePanel.SetScore(GameArchives.ComboCount);
             if (GameArchives.ComboCount >= 3)
             {
-                // At a combo of 3 or more, combo-count coins are added to Lis_Gold, and this keeps
-                // IsHaveGold-style stage completion waiting until they hide.
+                // At a combo of 3 or more, combo-count coins are added to Lis_Gold, and IsHaveGold
+                // keeps stage completion waiting until they hide.
                 for (int i = 0; i < GameArchives.ComboCount; i++)
                 {
                     Lis_Gold.Add(sPopupGold.Popup(GameArchives.ComboCount, OnGoldHide));
                 }
+                IsHaveGold = true;
             }
         }
         else
@@ -579,6 +581,10 @@ public class GameScene : SceneBase
         NowMapIndex = 0;
         // With fewer than 5 groups still holding unplayed maps, the game switches to the "all
         // maps" mode, and from then on InitDicMap ignores the per-map completion flags.
+        if (Dic_MapTempPool.Count == 0)
+        {
+            InitDicMap();
+        }
         if (Dic_MapTempPool.Count < 5)
         {
             PlayerPrefs.SetInt("GA-OverAllMap", 1);

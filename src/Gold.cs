@@ -22,13 +22,19 @@ public class Gold : MonoBehaviour
     }
     /// <summary>
     /// The collider may have been disabled by HitGold before this piece was pooled, so it must be
-    /// turned back on whenever the piece is reused.
+    /// turned back on whenever the piece is reused; an effect of the last payout still waiting
+    /// goes back to the pool now, before a new payout takes its place in Effect.
     /// </summary>
     public void Activate(bool isBoss = false)
     {
         IsBoss = isBoss;
         IsCanHide = true;
         mCollider.enabled = true;
+        if (IsInvoking("RecycleEffect"))
+        {
+            CancelInvoke("RecycleEffect");
+            RecycleEffect();
+        }
     }
     /// <summary>
     /// Only the first ground contact after Activate counts, because IsLand stays set until

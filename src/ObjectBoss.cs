@@ -115,7 +115,7 @@ public class ObjectBoss : EffectWidget
         {
             string calldoc = ObjectName;
             calldoc = calldoc.Remove(calldoc.Length - 1);
-            GameObject Substitute = MTUtils.FindGameObjectByName(LoadObject.gameObject, calldoc);
+            GameObject Substitute = LoadObject ? MTUtils.FindGameObjectByName(LoadObject.gameObject, calldoc) : null;
             string[] vec = Json_LineData["vec"].ToString().Split('|');                              //移动路径坐标
             int i = 0;
             while (i < vec.Length - 1)
@@ -187,7 +187,7 @@ public class ObjectBoss : EffectWidget
     {
         Vector3 oldPos = lis_TrackPoint[pahtpoint].ObjTrack.transform.position;
         int i = pahtpoint;
-        while (i == pahtpoint)
+        while (i == pahtpoint && lis_TrackPoint.Count > 1)
             i = Random.Range(0, lis_TrackPoint.Count);
         pahtpoint = i;
 
@@ -296,12 +296,12 @@ public class ObjectBoss : EffectWidget
 
     private void StartShieldTween()
     {
-        Singleton<TimerManager>.Instance.DoOnce((int)Delayed, ShowShield);
+        Singleton<TimerManager>.Instance.DoOnce((int)(Delayed * 1000), ShowShield);
     }
     private void ShowShield()
     {
         Shield_0.gameObject.SetActive(true);
-        Singleton<TimerManager>.Instance.DoOnce((int)Interval, HideShield);
+        Singleton<TimerManager>.Instance.DoOnce((int)(Interval * 1000), HideShield);
     }
     private void HideShield()
     {

@@ -141,7 +141,7 @@ public class ObjectGoldTarget : EffectWidget
     {
         Vector3 oldPos = lis_TrackPoint[pahtpoint].ObjTrack.transform.position;
         int i = pahtpoint;
-        while (i == pahtpoint)
+        while (i == pahtpoint && lis_TrackPoint.Count > 1)
         {
             i = Random.Range(0, lis_TrackPoint.Count);
         }

@@ -91,7 +91,10 @@ public class ObjectMove : EffectWidget {
             LoadTarget.transform.localPosition = new Vector3(x, y, z);      //设置Object 路径
             lis_TrackPoint.Add(new TrackPoint(lis_TrackPoint.Count, LoadTarget, t));        //将路径(坐标 和 停留时间) 添加到路径集合(lis_TrackPoint)
         }
-        ScenePrefab.position = lis_TrackPoint[0].ObjTrack.transform.position;             //将 ScenePrefab 位置设置为路径起始位置
+        if (MoveType == 0)
+            ScenePrefab.localPosition = new Vector3(float.Parse(linepos[0]), float.Parse(linepos[1]), z);
+        else
+            ScenePrefab.position = lis_TrackPoint[0].ObjTrack.transform.position;             //将 ScenePrefab 位置设置为路径起始位置
         
     }
 
@@ -110,7 +113,7 @@ public class ObjectMove : EffectWidget {
     private void RandomPath() {
         Vector3 oldPos = lis_TrackPoint[pahtpoint].ObjTrack.transform.position;
         int i = pahtpoint;
-        while(i == pahtpoint)
+        while(i == pahtpoint && lis_TrackPoint.Count > 1)
             i = Random.Range(0, lis_TrackPoint.Count);
         pahtpoint = i;
         float time = Vector3.Distance(oldPos, lis_TrackPoint[pahtpoint].ObjTrack.transform.position) / Speed;        //计算时间

@@ -138,7 +138,7 @@ public class ObjectObstacle : EffectWidget
     {
         Vector3 oldPos = lis_TrackPoint[pahtpoint].ObjTrack.transform.position;
         int i = pahtpoint;
-        while (i == pahtpoint)
+        while (i == pahtpoint && lis_TrackPoint.Count > 1)
             i = Random.Range(0, lis_TrackPoint.Count);
         pahtpoint = i;
         float time = Vector3.Distance(oldPos, lis_TrackPoint[pahtpoint].ObjTrack.transform.position) / Speed;        //计算时间

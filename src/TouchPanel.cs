@@ -248,6 +248,8 @@ public class TouchPanel : EffectWidget {
         // ignored.
         Singleton<TimerManager>.Instance.ClearTimer(AddBulletSpeed);
         Singleton<TimerManager>.Instance.ClearTimer(OnFier);
+        Singleton<TimerManager>.Instance.ClearTimer(AchieveTips);
+        Singleton<TimerManager>.Instance.ClearTimer(AchieveTips3);
         if (IsFirstGame)
         {
             // The first-play hint counts as learned only if the hold lasted past the 500 ms timer;
@@ -275,16 +277,13 @@ public class TouchPanel : EffectWidget {
                 IsFirstGame3 = false;
             }
         }
-        if (!IsCanTouch)
-        {
-            return;
-        }
         if (!IsMoustDown)
         {
             return;
         }
         ResetSights();
-        if (!IsGod)
+        // A hold that outlasts the touch (ammo out, level end, reset) still ends, without a shot.
+        if (!IsGod && IsCanTouch)
         {
             if (!IsGodTouch)
             {
@@ -492,6 +491,9 @@ public class TouchPanel : EffectWidget {
         if (Singleton<TimerManager>.Instance)
         {
             Singleton<TimerManager>.Instance.ClearTimer(AddBulletSpeed);
+            Singleton<TimerManager>.Instance.ClearTimer(OnFier);
+            Singleton<TimerManager>.Instance.ClearTimer(AchieveTips);
+            Singleton<TimerManager>.Instance.ClearTimer(AchieveTips3);
         }
     }
 }

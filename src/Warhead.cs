@@ -99,7 +99,7 @@ public class Warhead : MonoBehaviour
         {
             float disA = Vector3.Distance(a.point, transform.position);
             float disB = Vector3.Distance(b.point, transform.position);
-            return disA > disB ? 1 : -1;
+            return disA.CompareTo(disB);
             // 前面大于后面，交换位置，实现从小到大排序
         });
         for (int i = 0; i < hits.Length; i++)
@@ -521,9 +521,9 @@ public class Warhead : MonoBehaviour
     /// </summary>
     public void LoseEfficacy()
     {
-        // Checks that the object still exists, since this may run from a timer after the object
-        // has been destroyed.
-        if (this)
+        // Checks that the object still exists and this shot has not ended yet, since this may run
+        // from several timers, also after the object has been destroyed.
+        if (this && !IsLoseEfficacy)
         {
             // Only a shot that scored nothing and is not an IsGad shot counts as a miss. It
             // removes the combo value saved at fire time, not the whole streak.
