@@ -579,12 +579,12 @@ public class GameScene : SceneBase
     {
         ClearAllLevelCount += 1;
         NowMapIndex = 0;
-        // With fewer than 5 groups still holding unplayed maps, the game switches to the "all
-        // maps" mode, and from then on InitDicMap ignores the per-map completion flags.
         if (Dic_MapTempPool.Count == 0)
         {
             InitDicMap();
         }
+        // With fewer than 5 groups still holding unplayed maps, the game switches to the "all
+        // maps" mode, and from then on InitDicMap ignores the per-map completion flags.
         if (Dic_MapTempPool.Count < 5)
         {
             PlayerPrefs.SetInt("GA-OverAllMap", 1);
