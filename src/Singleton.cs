@@ -54,10 +54,10 @@ public class Singleton<T> : MonoBehaviour
     }
 
     /// <summary>
-    /// After any instance of T is destroyed, Instance returns null for the rest of the run, because
-    /// the flag is never reset.
+    /// Once the app quits, Instance returns null, so nothing makes a new instance while the objects
+    /// are destroyed.
     /// </summary>
-    public void OnDestroy()
+    public void OnApplicationQuit()
     {
         applicationIsQuitting = true;
     }

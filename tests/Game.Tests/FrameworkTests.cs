@@ -26,6 +26,15 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SingletonStaysReachableAfterADuplicateIsDestroyed()
+        {
+            PoolManager kept = PoolManager.Instance;
+            Object.Destroy(new GameObject("PoolManager").AddComponent<PoolManager>().gameObject);
+            EngineLoop.Frame(FrameTime);
+            Assert.Same(kept, PoolManager.Instance);
+        }
+
+        [Fact]
         public void SoundAndVibrateSettingsLastBetweenRuns()
         {
             try
