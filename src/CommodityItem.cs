@@ -48,8 +48,8 @@ public class CommodityItem : MonoBehaviour
 
         Ads = MTUtils.FindComponent<Button>(this.gameObject, "Ads");
         Gold = MTUtils.FindComponent<Button>(this.gameObject, "Gold");
-        Ads.onClick.AddListener(OnClickBuy);
-        Gold.onClick.AddListener(OnClickBuy);
+        Ads.onClick.AddListener(() => OnClickBuy(true));
+        Gold.onClick.AddListener(() => OnClickBuy(false));
 
         tx_price = MTUtils.FindComponent<Text>(this.gameObject, "tx_price");
         tx_ads = MTUtils.FindComponent<Text>(this.gameObject, "tx_ads");
@@ -132,11 +132,12 @@ public class CommodityItem : MonoBehaviour
     /// <summary>
     /// 道具购买
     /// </summary>
-    private void OnClickBuy()
+    private void OnClickBuy(bool isAds)
     {
         // Both buy buttons share this handler; the unlock call with true decides whether the skin
-        // is obtained, and otherwise the item plays an ad or shows the price tip.
-        if (GameArchives.UnlockModel(mSkinData.key,true))
+        // is obtained, and otherwise the ad button plays an ad and the gold button shows the price
+        // tip. The ad button never buys a skin that has a price, as that unlock spends gold.
+        if ((!isAds || mSkinData.Price == 0) && GameArchives.UnlockModel(mSkinData.key,true))
         {
             SampleSound2D.PlayEffect("Shop");
 
@@ -162,14 +163,12 @@ public class CommodityItem : MonoBehaviour
         }
         else
         {
-            // A skin with both an ad count and a price both starts an ad and shows the tip on one
-            // failed click.
-            if(mSkinData.AdsTimes > 0)
+            if(isAds && mSkinData.AdsTimes > 0)
             {
                 PlayAds();
             }
 
-            if(mSkinData.Price > 0)
+            if(!isAds && mSkinData.Price > 0)
             {
                 PopupTipsPanel.PopupTips(StringTemplate.Tem("@1019").text);
             }
@@ -222,11 +221,11 @@ public class CommodityItem : MonoBehaviour
     private void GetRaw()
     {
         // The count is saved before the unlock attempt so a watched ad is kept even if the skin is
-        // not yet unlocked.
+        // not yet unlocked. A skin with a price unlocks only with gold, so an ad never spends it.
         AdsTimes++;
         PlayerPrefs.SetInt("GA-AdsTimes" + mSkinData.key, AdsTimes);
         PlayerPrefs.Save();
-        if (GameArchives.UnlockModel(mSkinData.key,true))
+        if (mSkinData.Price == 0 && GameArchives.UnlockModel(mSkinData.key,true))
         {
             SampleSound2D.PlayEffect("Shop");
             OnClickSelect();

@@ -114,6 +114,36 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ASkinPricedInGoldAndAdsTakesNoAdFromTheGoldButtonAndNoGoldFromTheAdButton()
+        {
+            MakeCanvas();
+            SkinTemplate skin = SkinTemplate.Tem("1002");
+            skin.AdsTimes = 2;
+            try
+            {
+                MTApplicationImp.SetAdsForTest(false, true, true);
+                CommodityItem item = MakeItem(null);
+                item.SetSkinData = skin;
+                GameArchives.GoldCount = 50;
+                Assert.Throws<ArgumentException>(() => Btn(item, "Gold").onClick.Invoke());
+                RunSeconds(0.5f);
+                Assert.DoesNotContain(Logs, l => l.Contains("rewardedVideo"));
+
+                GameArchives.GoldCount = 150;
+                PoolShopEffects();
+                Btn(item, "Ads").onClick.Invoke();
+                RunSeconds(0.5f);
+                Assert.Equal(150, GameArchives.GoldCount);
+                Assert.False(GameArchives.IsUnlockModel("1002"));
+            }
+            finally
+            {
+                skin.AdsTimes = 0;
+                MTApplicationImp.SetAdsForTest(false, false, false);
+            }
+        }
+
+        [Fact]
         public void OnlyFinishedAdsCountAndTheSkinUnlocksAtItsAdCount()
         {
             CommodityItem item = MakeItem(null);
