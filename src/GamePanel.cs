@@ -79,10 +79,9 @@ public class GamePanel : EffectWidget
             IsUseGod = false;
             DOTween.Kill(sp_btn_god);
             sp_btn_god.fillAmount = 1;
-            // This tween has no Id, so the DOTween.Kill(sp_btn_god) calls in SetGod and here
-            // cannot stop it.
+            // The tween has sp_btn_god as its Id, so a charge set by SetGod stops it.
             DOTween.To(() => sp_btn_god.fillAmount,
-         a => sp_btn_god.fillAmount = a, 0, 5).OnComplete(() =>
+         a => sp_btn_god.fillAmount = a, 0, 5).SetId(sp_btn_god).OnComplete(() =>
          {
              SetGod(0, false);
          });

@@ -243,14 +243,14 @@ public class HomePanel : EffectWidget
             // Kills any earlier meter tween by its id so two tweens never write fillAmount at
             // once.
             DOTween.Kill(sp_btn_god, false);
-            DOTween.To(() => { return sp_btn_god.fillAmount; }, (float a) => { sp_btn_god.fillAmount = a; }, Score, 1f).SetId(sp_btn_god);
+            DOTween.To(() => { return sp_btn_god.fillAmount; }, (float a) => { sp_btn_god.fillAmount = a; }, Score, 1f).SetId(sp_btn_god).OnComplete(() => { SetGod(Score, false); });
         }
         else
         {
             sp_btn_god.fillAmount = score;
         }
-        // With a tween this reads the fill before the animation moves it, so the percent text and
-        // glow reflect the old value, not the new score.
+        // With a tween this reads the fill before the animation moves it; the tween's end sets the
+        // percent text and glow again from the new score.
         Tx_Dd.text = (int)(sp_btn_god.fillAmount * 100) + "%";
         // The glow only shows at exactly full fill, 1.0.
         gunGod.gameObject.SetActive(sp_btn_god.fillAmount == 1);

@@ -111,6 +111,12 @@ public class UGUIAnimationEvent : MonoBehaviour
             // Indexing by clip name returns the clip the override controller maps for that name;
             // an unknown name makes Clip unusable and the next lines fail.
             AnimationClip Clip = An_OverrideController[clipname];
+            // The clip is shared, so a key already added to it keeps its one event and only the
+            // callback above is replaced.
+            if (Dic_AnimationEvent.ContainsKey(Clip) && Dic_AnimationEvent[Clip].Exists((item) => { return item.stringParameter == key; }))
+            {
+                return;
+            }
             ClipEvent.stringParameter = key;
             // The event calls DoCallBackEvent on this object with the key, so the callback is
             // looked up at play time and can be replaced later.

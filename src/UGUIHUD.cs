@@ -23,14 +23,13 @@ public class UGUIHUD : EffectWidget
     {
         if (Tager && Rect_HUDUI)
         {
-            // When the target is inactive the children are hidden, but nothing here shows them
-            // again when it returns.
+            // The children are hidden while the target is inactive and shown again when it returns.
+            for (int i = 0, imax = this.transform.childCount; i < imax; i++)
+            {
+                this.transform.GetChild(i).gameObject.SetActive(Tager.gameObject.activeSelf);
+            }
             if (!Tager.gameObject.activeSelf)
             {
-                for (int i = 0, imax = this.transform.childCount; i < imax; i++)
-                {
-                    this.transform.GetChild(i).gameObject.SetActive(false);
-                }
                 return;
             }
 

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // EffectWidget transitions on the combo panel (PopupScorePanel) under a hand-built Canvas.
+    // EffectWidget transitions on the combo panel (PopupScorePanel), and the power-mode HUD, under a hand-built Canvas.
     public class PanelTests : TestWorld
     {
         readonly PopupScorePanel mPanel;
@@ -34,6 +34,23 @@ namespace Game.Tests
             mPanel.DirectDestroy();
             EngineLoop.Frame(FrameTime);
             Assert.True(mPanel == null);
+        }
+
+        [Fact]
+        public void HudHidesItsChildrenWhileTheTargetIsInactiveAndShowsThemWhenItReturns()
+        {
+            new GameObject("Main Camera").AddComponent<Camera>().tag = "MainCamera";
+            GameObject hud = ShopTests.Child<RectTransform>(GameObject.Find("Canvas"), "GodHud").gameObject;
+            GameObject ring = ShopTests.Child<Image>(hud, "ring").gameObject;
+            UGUIHUD follow = hud.AddComponent<UGUIHUD>();
+            follow.Tager = new GameObject("Target").transform;
+            follow.Tager.position = new Vector3(0, 0, 10);
+            follow.Tager.gameObject.SetActive(false);
+            RunSeconds(0.1f);
+            Assert.False(ring.activeSelf);
+            follow.Tager.gameObject.SetActive(true);
+            RunSeconds(0.1f);
+            Assert.True(ring.activeSelf);
         }
 
         [Fact]
