@@ -56,12 +56,12 @@ public class SkinTemplate
 			instance.Sound = value[3];
 			// A sprite name in the UI/Game atlas.
 			instance.SkinIcon = value[4];
-			// Single.TryParse uses the current culture, as in SoundTemplate.
-			System.Single.TryParse(value[5], out instance.BulletSpeed);
+			// Decimals are read in the invariant culture, as in SoundTemplate.
+			System.Single.TryParse(value[5], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out instance.BulletSpeed);
 			// IntervalTime and FiringRate are in milliseconds.
 			System.Int32.TryParse(value[6], out instance.IntervalTime);
 			System.Int32.TryParse(value[7], out instance.FiringRate);
-			System.Single.TryParse(value[8], out instance.Zoom);
+			System.Single.TryParse(value[8], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out instance.Zoom);
 			// A non-zero Price unlocks with gold; otherwise a non-zero AdsTimes unlocks by watched
 			// ads; with both 0 the skin is free.
 			System.Int32.TryParse(value[9], out instance.Price);

@@ -43,10 +43,9 @@ public class SoundTemplate
 			SoundTemplate instance = new SoundTemplate();
 			instance.key = value[0];
 			instance.ClipPath = value[1];
-			// Single.TryParse uses the current culture, so "0.5" may fail to parse and give 0
-			// where the decimal separator is a comma.
-			System.Single.TryParse(value[2], out instance.Delay);
-			System.Single.TryParse(value[3], out instance.volume);
+			// The table writes decimals with a dot, so they are read in the invariant culture.
+			System.Single.TryParse(value[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out instance.Delay);
+			System.Single.TryParse(value[3], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out instance.volume);
 			System.Boolean.TryParse(value[4], out instance.IsLoop);
 			// Duplicate keys throw.
 			msData.Add(instance.key, instance);

@@ -51,6 +51,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SoundDecimalsReadAlikeWhereTheDecimalSeparatorIsAComma()
+        {
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("fr-FR");
+                ConfigManager.Reset();
+                SoundTemplate.SetSerializeCsv("fade%^%Sound/fade%^%0.5%^%0.25%^%False");
+                Assert.Equal(0.5f, SoundTemplate.Tem("fade").Delay);
+                Assert.Equal(0.25f, SoundTemplate.Tem("fade").volume);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                ConfigManager.Reset();
+            }
+        }
+
+        [Fact]
         public void LookupsJoinKeysAndFilterBySegment()
         {
             Assert.Equal(new[] { "1" }, MapTemplate.Lis(1).ConvertAll(t => t.key));
