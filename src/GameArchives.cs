@@ -48,6 +48,7 @@ public class GameArchives
         public MapDataCollect(int garde, float drawlength,int playcount,int pass,int three)
         {
             Garde = garde;
+            DrawLength = drawlength;
             PlayCount = playcount;
             Pass = pass;
             ThreeStarPass = three;
@@ -751,8 +752,12 @@ public class GameArchives
         {
             GameCenterName = Social.localUser.userName;
             GameCenterID = Social.localUser.id;
+            // Adopting the platform name is not a rename, so it is set as a first name.
             if (!IsChangeName)
+            {
+                sPlayerName = "";
                 PlayerName = GameCenterName;
+            }
             gc_highscores = Social.CreateLeaderboard();
             gc_highscores.id = "grp.BombPartyScore";
             gc_highscores.LoadScores(ScoresLoaded);
@@ -779,6 +784,7 @@ public class GameArchives
             {
                 PlayerExp = score;
                 PlayerPrefs.SetInt("GA-PlayerExp", PlayerExp);
+                PlayerExpTemp = GetExpTemp();
                 UpdateUnclock();
             }
 

@@ -41,7 +41,7 @@ public class PoolManager : Singleton<PoolManager>
                 // Entries destroyed elsewhere compare equal to null; they are dropped and the
                 // lookup is retried.
                 _poolDic[objName].RemoveAt(0);
-                return CreatePool(objName, type);
+                return CreatePool(objName, type, parent);
             }
         }
         else {

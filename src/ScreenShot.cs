@@ -14,10 +14,9 @@ public class ScreenShot : MonoBehaviour {
 		if (Input.GetKeyUp(KeyCode.S))
 		{
 			System.DateTime now = System.DateTime.Now.ToLocalTime();
-			// Files are named by time of day only, so captures in the same second overwrite each
-			// other.
-			ScreenCapture.CaptureScreenshot(Application.streamingAssetsPath + "/"+now.ToString("HH-mm-ss")+".png");
-			Debug.Log("save! "+now.ToString("HH-mm-ss")+".png");
+			// Files are named by date and time to the millisecond, so a later capture keeps the earlier ones.
+			ScreenCapture.CaptureScreenshot(Application.streamingAssetsPath + "/"+now.ToString("yyyy-MM-dd-HH-mm-ss-fff")+".png");
+			Debug.Log("save! "+now.ToString("yyyy-MM-dd-HH-mm-ss-fff")+".png");
 		}
 	}
 }
