@@ -174,6 +174,7 @@ public class EditBoss : MonoBehaviour
         // After a removal the selection moves to the previous point, or stays at 0 when the first
         // point was removed.
         SelectIndex = ((SelectIndex - 1) < 0 ? 0 : (SelectIndex - 1));
+        SelectTrack = lis_TrackPoint[SelectIndex].ObjTrack;
     }
     void CreateTrackPoint(int index)
     {
@@ -186,7 +187,7 @@ public class EditBoss : MonoBehaviour
         // right add after the last point is appended. Otherwise a right add goes after the
         // selection, and a left add takes the selected slot and pushes the selection one place
         // right.
-        if ((SelectIndex + index) <= 0)
+        if ((SelectIndex + index) < 0)
         {
             TrackData td = new TrackData(childPoint, 1);
             lis_TrackPoint.Insert(0, td);
@@ -303,9 +304,10 @@ public class EditBoss : MonoBehaviour
             SelectIndex = 0;
         }
         // A null object selects point 0. Passing the point's own stop time through the end-edit
-        // handler refreshes the input field and writes back the same value.
+        // handler refreshes the input field and writes back the same value; an object that is not
+        // a point (index -1) only hides the panel.
         time.text = SelectIndex + "的停留时间";
-        OnEndEditostopTime(lis_TrackPoint[SelectIndex].StopTime.ToString());
+        if (SelectIndex >= 0) OnEndEditostopTime(lis_TrackPoint[SelectIndex].StopTime.ToString());
         sPointEditPanel.gameObject.SetActive(SelectIndex >= 0);
     }
     /// <summary>

@@ -169,6 +169,7 @@ public class EditGoldTarget : MonoBehaviour
         // The selection moves to the point before the removed one, and stays at 0 when the first
         // point is removed.
         SelectIndex = SelectIndex - 1 < 0 ? 0 : SelectIndex - 1;
+        SelectTrack = lis_TrackPoint[SelectIndex].ObjTrack;
     }
 
     void CreateTrackPoint(int index)
@@ -178,10 +179,10 @@ public class EditGoldTarget : MonoBehaviour
         Vector3 mypos = lis_TrackPoint[SelectIndex].ObjTrack.transform.localPosition;
         mypos.x += index;
         nodePoint.transform.localPosition = mypos;
-        // SelectIndex + index is the slot the new point takes. When it is 0 or less, the point
+        // SelectIndex + index is the slot the new point takes. When it is less than 0, the point
         // goes at the front, and when it equals Count, at the end. Adding left of point 2 puts the
         // new point in slot 2, which moves the old one to slot 3.
-        if (SelectIndex + index <= 0)
+        if (SelectIndex + index < 0)
         {
             TrackData data = new TrackData(nodePoint,1);
             lis_TrackPoint.Insert(0, data);
@@ -283,8 +284,8 @@ public class EditGoldTarget : MonoBehaviour
         SelectTrack = obj;
         if (obj)
         {
-            // FindIndex returns -1 when obj is not in the list. The indexing below then throws
-            // before the panel can be hidden.
+            // FindIndex returns -1 when obj is not in the list. The field is then left as it is
+            // and the panel is hidden.
             var index = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
             SelectIndex = index;
         }
@@ -296,7 +297,7 @@ public class EditGoldTarget : MonoBehaviour
         time.text = SelectIndex + "的停留时间";
         // This refills the stop-time field from the selected point's stored value and writes the
         // same value back to it.
-        OnEndEditostopTime(lis_TrackPoint[SelectIndex].StopTime + "");
+        if (SelectIndex >= 0) OnEndEditostopTime(lis_TrackPoint[SelectIndex].StopTime + "");
         sPointEditPanel.gameObject.SetActive(SelectIndex>=0);
     }
 

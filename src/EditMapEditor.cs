@@ -260,7 +260,7 @@ public class EditMapEditor : EffectWidget {
         // Claim the index before building TagerData, because the callbacks below capture
         // newTagerData and look it up by index.
         int inex = GetTagerIndex();
-        newObj.name = "Edit_GoldTarget_" + inex;
+        newObj.name = "Edit_Boss_" + inex;
         EditBoss Prefab = newObj.GetComponent<EditBoss>();
 
         TagerData newTagerData = new TagerData(inex, tagerObj, Prefab);
@@ -439,9 +439,8 @@ public class EditMapEditor : EffectWidget {
             {
                 string pstr = tran.transform.parent.parent.name;
                 int pinex = 0;
-                // Only the last character of the name is parsed as the index, so the name must end
-                // with the index digit.
-                if (int.TryParse(pstr.Substring(pstr.Length - 1), out pinex))//得到index
+                // The index is the part of the name after its last '_', as in "Edit_Target_12".
+                if (int.TryParse(pstr.Substring(pstr.LastIndexOf('_') + 1), out pinex))//得到index
                 {
                     SelectTager(pinex, tran);//找到父物体的index
                 }
@@ -450,7 +449,7 @@ public class EditMapEditor : EffectWidget {
             {
                 string inexStr = tran.transform.parent.name;
                 int inex = 0;
-                if (int.TryParse(inexStr.Substring(inexStr.Length - 1), out inex))//得到index
+                if (int.TryParse(inexStr.Substring(inexStr.LastIndexOf('_') + 1), out inex))//得到index
                 {
                     SelectTager(inex);
                 }
@@ -723,7 +722,7 @@ public class EditMapEditor : EffectWidget {
     }
     void Thumbnail()
     {
-        Snapshoot();
+        Destroy(Snapshoot());
         mEdit.gameObject.SetActive(true);
         OnClickSaveOver?.Invoke();
     }
@@ -770,8 +769,8 @@ public class EditMapEditor : EffectWidget {
     /// <param name="node"></param>
     private void CreatePrefabForJson(JsonData node)
     {
-        // Names not listed in the switch, including Edit_Guide and Edit_Length written by GetJson,
-        // create nothing here.
+        // Names not listed in the switch create nothing here. Edit_Guide and Edit_Length, written
+        // by GetJson, restore the guide and the ratios.
         string name = node["name"].ToString();
         switch (name)
         {
@@ -793,6 +792,16 @@ public class EditMapEditor : EffectWidget {
             case "Edit_Boss":
                 {
                     InstantiateEditBoss().LoadJson(node);
+                    break;
+                }
+            case "Edit_Guide":
+                {
+                    if ((node["guide"].ToString() == "1") != IsGuide) OnClickGuide();
+                    break;
+                }
+            case "Edit_Length":
+                {
+                    LengthLoadJson(node);
                     break;
                 }
         }

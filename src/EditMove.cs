@@ -219,6 +219,7 @@ public class EditMove : MonoBehaviour
         {
             SelectIndex = SelectIndex - 1;
         }
+        SelectTrack = lis_TrackPoint[SelectIndex].ObjTrack;
     }
 
     void CreateTrackPoint(int index)
@@ -233,7 +234,7 @@ public class EditMove : MonoBehaviour
         go.transform.localPosition = pos;
         // Left of point 0 becomes the new first point, and right of the last point is appended;
         // otherwise it is inserted before or after the selected point.
-        if (SelectIndex + index <= 0)
+        if (SelectIndex + index < 0)
         {
             TrackData data = new TrackData(go, 1);
             lis_TrackPoint.Insert(0, data);
@@ -296,7 +297,7 @@ public class EditMove : MonoBehaviour
     {
         ObjZ = obj;
         ScenePrefab.transform.localPosition =
-            new Vector3(0, ScenePrefab.transform.localPosition.y, obj);
+            new Vector3(ScenePrefab.transform.localPosition.x, ScenePrefab.transform.localPosition.y, obj);
         UpdateLineRender();
     }
 
@@ -345,8 +346,8 @@ public class EditMove : MonoBehaviour
         SelectTrack = obj;
         if (obj)
         {
-            // FindIndex gives -1 for an object that is not a point, and the StopTime lookup below
-            // then throws before the panel is hidden.
+            // FindIndex gives -1 for an object that is not a point; the StopTime lookup below is
+            // then skipped and the panel is hidden.
             int index = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
             SelectIndex = index;
         }
@@ -358,7 +359,7 @@ public class EditMove : MonoBehaviour
         time.text = SelectIndex + "的停留时间";
 
         // Shows the selected point's stored stop time in the input field.
-        OnEndEditostopTime(lis_TrackPoint[SelectIndex].StopTime +"");
+        if (SelectIndex >= 0) OnEndEditostopTime(lis_TrackPoint[SelectIndex].StopTime +"");
 
         sPointEditPanel.gameObject.SetActive(SelectIndex >= 0);
     }
@@ -387,9 +388,8 @@ public class EditMove : MonoBehaviour
         OnChangeDirection(MoveType);
         sEditorLis.UpdateLabelDirection(MoveType.ToString());
 
-        // JsonData.Equals compares the whole object with its "objname" field, so istarger is read
-        // only when those compare equal.
-        if (Json_LineData.Equals(Json_LineData["objname"]))
+        // istarger is read only when the saved object has it.
+        if (Json_LineData.ContainsKey("istarger"))
         {
             IsTarget = int.Parse(Json_LineData["istarger"].ToString());
             OnSetDirection01(IsTarget);

@@ -215,6 +215,7 @@ public class EditObstacle : MonoBehaviour //伤害块
         // was removed.
         SelectIndex -= 1;
         if (SelectIndex < 0) SelectIndex = 0;
+        SelectTrack = lis_TrackPoint[SelectIndex].ObjTrack;
     }
 
     void CreateTrackPoint(int index)
@@ -228,7 +229,7 @@ public class EditObstacle : MonoBehaviour //伤害块
 
         // Adding left of point 0 inserts at the front; adding right of the last appends; otherwise
         // it goes just after or at the selected slot.
-        if(SelectIndex +index <= 0)
+        if(SelectIndex +index < 0)
         {
             TrackData data = new TrackData(objTrackOne, 1);
             lis_TrackPoint.Insert(0, data);
@@ -318,7 +319,7 @@ public class EditObstacle : MonoBehaviour //伤害块
         if (obj)
         {
             // FindIndex gives -1 for an object that is not a point of this path, which then
-            // indexes the list below.
+            // skips the list lookup below and hides the panel.
             int index = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
             SelectIndex = index;
           
@@ -330,7 +331,7 @@ public class EditObstacle : MonoBehaviour //伤害块
         time.text = SelectIndex + "的停留时间";
         // Shows the selected point's stored stop time in the field by running it through the edit
         // handler.
-        OnEndEditostopTime(lis_TrackPoint[SelectIndex].StopTime.ToString());
+        if (SelectIndex >= 0) OnEndEditostopTime(lis_TrackPoint[SelectIndex].StopTime.ToString());
         sPointEditPanel.gameObject.SetActive(SelectIndex >=0);
     }
 

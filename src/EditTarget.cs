@@ -185,6 +185,7 @@ public class EditTarget : MonoBehaviour
         lis_TrackPoint.RemoveAt(SelectIndex);
         // Selection moves to the previous point, clamped at 0.
         SelectIndex = SelectIndex - 1 < 0 ? 0 : SelectIndex - 1;
+        SelectTrack = lis_TrackPoint[SelectIndex].ObjTrack;
     }
     /// <summary>
     /// index -1 inserts before the selected point and +1 after it. The new point is placed one unit
@@ -198,7 +199,7 @@ public class EditTarget : MonoBehaviour
         p.x += index;
         sPoint_lt.transform.localPosition = p;
 
-        if (SelectIndex + index <= 0)
+        if (SelectIndex + index < 0)
         {
             TrackData sTrackData = new TrackData(sPoint_lt, 1);
             lis_TrackPoint.Insert(0, sTrackData);
@@ -312,7 +313,7 @@ public class EditTarget : MonoBehaviour
             SelectIndex = 0;
         }
         time.text = SelectIndex + "的停留时间";
-        OnEndEditostopTime(lis_TrackPoint[SelectIndex].StopTime.ToString());
+        if (SelectIndex >= 0) OnEndEditostopTime(lis_TrackPoint[SelectIndex].StopTime.ToString());
 
         sPointEditPanel.gameObject.SetActive(SelectIndex >= 0);
 

@@ -198,9 +198,10 @@ public class EditTouchPanel : EffectWidget
         // The input object stays off until the recentre tween finishes, so no new press can start
         // during the 0.6 s reset.
         sUGUIEvent.gameObject.SetActive(false);
-        // Killing the tweens tagged with the camera stops any zoom still running from the press
-        // before the FOV goes back to 60.
+        // Killing the tweens tagged with the camera and the sight stops any zoom or enlarge still
+        // running from the press before the FOV and the scale go back.
         DOTween.Kill(Camera.main);
+        DOTween.Kill(sImage);
         Camera.main.transform.DOLocalRotate(Vector3.zero, 0.3f).SetDelay(0.3f);
         DOTween.To(() => Camera.main.fieldOfView,
      a => Camera.main.fieldOfView = a, 60, 0.3f).SetId(Camera.main).SetDelay(0.3f);
@@ -298,6 +299,7 @@ public class EditTouchPanel : EffectWidget
         if (Singleton<TimerManager>.Instance)
         {
             Singleton<TimerManager>.Instance.ClearTimer(new Handler(AddBulletSpeed));
+            Singleton<TimerManager>.Instance.ClearTimer(new Handler(OnFier));
         }
     }
 }
