@@ -338,7 +338,7 @@ public class TouchPanel : EffectWidget {
             ED_OnAddSpeed(0);
         }
     }
-    int @add = 1;
+    int add = 1;
     /// <summary>
     /// 增加速度
     /// </summary>
