@@ -456,7 +456,7 @@ public class TouchPanel : EffectWidget {
                 panel.Tager = Lis_BrokenControl[i].transform;
             });
             Lis_UGUIHUD.Add(_HUD);
-            Lis_BrokenControl[i].ED_OnBreakToPieces += new ED_Void(OnBreakToPieces);
+            Lis_BrokenControl[i].ED_OnBreakToPieces += OnBreakToPieces;
         }
     }
     List<UGUIHUD> Lis_UGUIHUD = new List<UGUIHUD>();
