@@ -688,8 +688,8 @@ public class GameScene : SceneBase
         // "name" are skipped. The "root" node is expected to be iterable.
         if (content != "")
         {
-            JsonData action = JsonMapper.ToObject((string)content)["root"];
-            foreach (JsonData item in action)
+            JsonData root = JsonMapper.ToObject(content)["root"];
+            foreach (JsonData item in root)
             {
                 string models = item["name"].ToString();
                 switch (models)
