@@ -350,11 +350,11 @@ public class GameScene : SceneBase
         if (IsGod)
         {
             // The range EnterGod set, not the current one, which may still be an earlier shot's kick.
-            Vector3 oldRange = new Vector3(0.01f, 0.01f, 0.01f);
+            Vector3 godShakeRange = new Vector3(0.01f, 0.01f, 0.01f);
             sShakeObj.shakeRange = new Vector3(0.01f, 0.05f, 0f);
             Singleton<TimerManager>.Instance.DoOnce(100, delegate
             {
-                sShakeObj.shakeRange = oldRange;
+                sShakeObj.shakeRange = godShakeRange;
             });
         }
         else
