@@ -856,7 +856,7 @@ public class GameScene : SceneBase
         }
         // When the index has moved past the last stage there is no template to read, so the camera
         // goes straight to its move.
-        if (NowMapIndex >= 5)
+        if (NowMapIndex >= Lis_NowMapTemp.Length)
         {
             RotateStart();
             return;
