@@ -212,7 +212,7 @@ public class GameScene : SceneBase
         string s = "";
         for (int i = 0; i < temp.Count; i++)
         {
-            s += temp[i].key + "=" + ((GameArchives.IsUnlockModel(temp[i].key) ? 1 : 0)) + ";";
+            s += temp[i].key + "=" + (GameArchives.IsUnlockModel(temp[i].key) ? 1 : 0) + ";";
         }
         if (s.Length > 0)
         {
