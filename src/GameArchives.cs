@@ -432,7 +432,7 @@ public class GameArchives
     /// </summary>
     public static bool UnlockModel(string key, bool isShop = true)
     {
-        var temp = SkinTemplate.Tem(new object[] { key });
+        var temp = SkinTemplate.Tem(key);
         if (temp.Price != 0)
         {
             if (GoldCount >= temp.Price)
