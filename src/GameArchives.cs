@@ -160,7 +160,7 @@ public class GameArchives
     private static void InitInfo()
     {
         PlayerExp = PlayerPrefs.GetInt("GA-PlayerExp", 0);
-        IsChangeName = PlayerPrefs.GetInt("GA-IsChangeName", 0) == 0 ? false : true;
+        IsChangeName = PlayerPrefs.GetInt("GA-IsChangeName", 0) != 0;
         PlayerName = PlayerPrefs.GetString("GA-PlayerName", GameCenterName);
         PlayerExpTemp = GetExpTemp();
         UpdateUnclock();
