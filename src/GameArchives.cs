@@ -289,7 +289,6 @@ public class GameArchives
                 curexp = lis_ExpTemplate[i].MaxExp;
                 if (i == lis_ExpTemplate.Count - 2)
                 {
-                    progress = 1;
                     return 1;
                 }
             }
