@@ -790,11 +790,11 @@ public class GameArchives
             string[] userids = new string[gc_highscores.scores.Length];
             string scoreText = "Highscores:\n";
             int index = 0;
-            foreach (var score1 in gc_highscores.scores)
+            foreach (var entry in gc_highscores.scores)
             {
-                scoreText += "\t" + score1.userID + " " + score1.formattedValue + " " + score1.date + "\n";
+                scoreText += "\t" + entry.userID + " " + entry.formattedValue + " " + entry.date + "\n";
                 Debug.Log("---2---" + scoreText);
-                userids[index] = score1.userID;
+                userids[index] = entry.userID;
                 index++;
             }
             Social.LoadUsers(userids, (IUserProfile[] Users) =>
