@@ -91,8 +91,7 @@ public class Warhead : MonoBehaviour
         // from the distance argument.
         ray = new Ray(StartPos, Time.fixedDeltaTime * StopVelocity * 1.2f);
         int mask = 522496;
-        RaycastHit[] hits;
-        hits = Physics.RaycastAll(ray, StopVelocity.magnitude * 200, mask);//射线长度看情况
+        RaycastHit[] hits = Physics.RaycastAll(ray, StopVelocity.magnitude * 200, mask);//射线长度看情况
         // Sorts hits from nearest to farthest from the current position, so the timers and early
         // returns follow the path in order.
         Array.Sort(hits, delegate (RaycastHit a, RaycastHit b)
