@@ -62,7 +62,7 @@ public class Warhead : MonoBehaviour
         }
         for (int a=0;a<3;a++)
         {
-            var go= gameObject.FindGameObjectByName("trajectory_" + a).gameObject;
+            var go= gameObject.FindGameObjectByName("trajectory_" + a);
             if (a==speedGrade)
             {
                 go.GetComponent<TrailRenderer>().Clear();
@@ -543,7 +543,7 @@ public class Warhead : MonoBehaviour
             IsLoseEfficacy = true;
             for (int a=0;a<3;a++)
             {
-                gameObject.FindGameObjectByName("trajectory_" + a).gameObject.SetActive(false);
+                gameObject.FindGameObjectByName("trajectory_" + a).SetActive(false);
             }
             gameObject.SetActive(false);
             ED_OnNoAmmo?.Invoke();
