@@ -446,28 +446,28 @@ public class Warhead : MonoBehaviour
         // An IsGad shot always counts as a centre hit and so extends the combo.
         if (IsGad)
         {
-            path = "tips/" + StringTemplate.Tem(new string[] { "@1018" }).text;
+            path = "tips/" + StringTemplate.Tem("@1018").text;
             ring = 1;
         }
         else if (dis < GameSetting.Instance.One_Ring)
         {
-            path = "tips/" + StringTemplate.Tem(new string[] { "@1018" }).text;
+            path = "tips/" + StringTemplate.Tem("@1018").text;
             ring = 1;
         }
         else if (dis >= GameSetting.Instance.One_Ring && dis < GameSetting.Instance.Two_Ring)
         {
-            path = "tips/" + StringTemplate.Tem(new string[] { "@1017" }).text;
+            path = "tips/" + StringTemplate.Tem("@1017").text;
             ring = 2;
         }
         else if (dis >= GameSetting.Instance.Two_Ring && dis < GameSetting.Instance.Three_Ring)
         {
-            path = "tips/" + StringTemplate.Tem(new string[] { "@1016" }).text;
+            path = "tips/" + StringTemplate.Tem("@1016").text;
             ring = 3;
         }
         else
         {
             // Rings 3 and 4 use the same tip effect.
-            path = "tips/" + StringTemplate.Tem(new string[] { "@1016" }).text;
+            path = "tips/" + StringTemplate.Tem("@1016").text;
             ring = 4;
         }
         if (ring == 1)
