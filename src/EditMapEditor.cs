@@ -149,8 +149,8 @@ public class EditMapEditor : EffectWidget {
         //读取地图
        MTUtils.FindComponent<RawImage>(gameObject, "MapSketch");
         Texture2D tex = new Texture2D(100, 100);
-        string path = ResourceManager.LoadFile(MapConfig, mMapTemplate.MapConfigName);
-        LoadJson(path);
+        string json = ResourceManager.LoadFile(MapConfig, mMapTemplate.MapConfigName);
+        LoadJson(json);
     }
 
     void OnDestroy()
