@@ -182,12 +182,12 @@ public class EditMove : MonoBehaviour
 
     void OnEndEditostopTime(string str)
     {
-        float num = 0;
+        float newTime = 0;
         // Unparsable text stores a stop time of 0.
-        float.TryParse(str, out num);
+        float.TryParse(str, out newTime);
         stopTime.text = str;
 
-        lis_TrackPoint[SelectIndex].StopTime = num;
+        lis_TrackPoint[SelectIndex].StopTime = newTime;
     }
 
     void OnClickLeftAdd()
