@@ -117,7 +117,7 @@ public class EditMove : MonoBehaviour
         time = MTUtils.FindComponent<Text>(sPointEditPanel, "time");
 
         // A new object starts with two points one unit left and right of the object, each with a
-        // stop time of 1; LoadJson appends after them if it runs before Start.
+        // stop time of 1; LoadJson appends after them if it runs after Start.
         if (lis_TrackPoint.Count == 0)
         {
             GameObject go = GameObject.Instantiate(TrackPoint, Track.transform);
