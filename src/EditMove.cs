@@ -348,8 +348,7 @@ public class EditMove : MonoBehaviour
         {
             // FindIndex gives -1 for an object that is not a point; the StopTime lookup below is
             // then skipped and the panel is hidden.
-            int index = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
-            SelectIndex = index;
+            SelectIndex = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
         }
         else
         {
