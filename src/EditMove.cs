@@ -405,9 +405,9 @@ public class EditMove : MonoBehaviour
         // the loop reads n points; a count that is not a multiple of three throws.
         for (int i = 0; i < (str.Length - 1);)
         {
-            float pos1 = float.Parse(str[i]);
+            float x = float.Parse(str[i]);
             i++;
-            float pos2 = float.Parse(str[i]);
+            float y = float.Parse(str[i]);
             i++;
             float time = float.Parse(str[i]);
             i++;
@@ -416,7 +416,7 @@ public class EditMove : MonoBehaviour
             go.name = this.gameObject.name + "_" + lis_TrackPoint.Count;
             go.gameObject.SetActive(true);
             // Points are placed at x and y from the data and at the object's depth.
-            go.transform.localPosition = new Vector3(pos1, pos2, ObjZ);
+            go.transform.localPosition = new Vector3(x, y, ObjZ);
             MTUtils.FindComponent<TextMesh>(go, "tx_index").text = lis_TrackPoint.Count + "";
             lis_TrackPoint.Add(new TrackData(go, time));
 
