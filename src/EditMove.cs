@@ -296,8 +296,8 @@ public class EditMove : MonoBehaviour
     void OnChangeInput01(float obj)
     {
         ObjZ = obj;
-        ScenePrefab.transform.localPosition =
-            new Vector3(ScenePrefab.transform.localPosition.x, ScenePrefab.transform.localPosition.y, obj);
+        ScenePrefab.localPosition =
+            new Vector3(ScenePrefab.localPosition.x, ScenePrefab.localPosition.y, obj);
         UpdateLineRender();
     }
 
@@ -310,8 +310,8 @@ public class EditMove : MonoBehaviour
     {
         if (ScenePrefab)
         {
-            ScenePrefab.transform.localPosition =
-            new Vector3(0, ScenePrefab.transform.localPosition.y, ScenePrefab.transform.localPosition.z);
+            ScenePrefab.localPosition =
+            new Vector3(0, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
         }
     }
 
@@ -319,8 +319,8 @@ public class EditMove : MonoBehaviour
     {
         if (ScenePrefab)
         {
-            ScenePrefab.transform.localPosition =
-            new Vector3(ScenePrefab.transform.localPosition.x * -1, ScenePrefab.transform.localPosition.y, ScenePrefab.transform.localPosition.z);
+            ScenePrefab.localPosition =
+            new Vector3(ScenePrefab.localPosition.x * -1, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
         }
     }
 
