@@ -302,11 +302,10 @@ public class EditTarget : MonoBehaviour
         if (obj)
         {
             // FindIndex gives -1 when obj is not in the list.
-            int index = lis_TrackPoint.FindIndex(delegate (TrackData item)
+            SelectIndex = lis_TrackPoint.FindIndex(delegate (TrackData item)
             {
                 return item.ObjTrack == obj;
             });
-            SelectIndex = index;
         }
         else
         {
