@@ -394,10 +394,10 @@ public class EditTarget : MonoBehaviour
 
         }
 
-        string[] lisPos_0 = Json_LineData["linepos"].ToString().Split('|');
+        string[] linePos = Json_LineData["linepos"].ToString().Split('|');
 
         // "linepos" holds x|y of the model, and its depth comes from ObjZ.
-        ScenePrefab.localPosition = new Vector3(float.Parse(lisPos_0[0]), float.Parse(lisPos_0[1]), ObjZ);
+        ScenePrefab.localPosition = new Vector3(float.Parse(linePos[0]), float.Parse(linePos[1]), ObjZ);
 
         UpdateLineRender();
 
