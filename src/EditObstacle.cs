@@ -120,23 +120,23 @@ public class EditObstacle : MonoBehaviour //伤害块
         // each with a stop time of 1; destroying points never goes below this pair.
         if(lis_TrackPoint.Count == 0)
         {
-            GameObject lis_TrackPointOne = Instantiate(TrackPoint, Track.transform);
-            lis_TrackPointOne.name = gameObject.name + "_" + lis_TrackPoint.Count;
-            lis_TrackPointOne.gameObject.SetActive(true);
+            GameObject pointOne = Instantiate(TrackPoint, Track.transform);
+            pointOne.name = gameObject.name + "_" + lis_TrackPoint.Count;
+            pointOne.gameObject.SetActive(true);
             Vector3 localPos = ScenePrefab.localPosition;
             localPos.x += -1f;
-            lis_TrackPointOne.transform.localPosition = localPos;
-            MTUtils.FindComponent<TextMesh>(lis_TrackPointOne, "tx_index").text = 0.ToString();
-            lis_TrackPoint.Add(new TrackData(lis_TrackPointOne, 1));
+            pointOne.transform.localPosition = localPos;
+            MTUtils.FindComponent<TextMesh>(pointOne, "tx_index").text = 0.ToString();
+            lis_TrackPoint.Add(new TrackData(pointOne, 1));
 
-            GameObject lis_TrackPointTwo = Instantiate(TrackPoint, Track.transform);
-            lis_TrackPointTwo.name = gameObject.name + "_" + lis_TrackPoint.Count;
-            lis_TrackPointTwo.gameObject.SetActive(true);
+            GameObject pointTwo = Instantiate(TrackPoint, Track.transform);
+            pointTwo.name = gameObject.name + "_" + lis_TrackPoint.Count;
+            pointTwo.gameObject.SetActive(true);
             Vector3 localPos2 = ScenePrefab.localPosition;
             localPos2.x += 1f;
-            lis_TrackPointTwo.transform.localPosition = localPos2;
-            MTUtils.FindComponent<TextMesh>(lis_TrackPointTwo, "tx_index").text = 1.ToString();
-            lis_TrackPoint.Add(new TrackData(lis_TrackPointTwo, 1));
+            pointTwo.transform.localPosition = localPos2;
+            MTUtils.FindComponent<TextMesh>(pointTwo, "tx_index").text = 1.ToString();
+            lis_TrackPoint.Add(new TrackData(pointTwo, 1));
         }
 
         UpdateLineRender();
@@ -383,12 +383,12 @@ public class EditObstacle : MonoBehaviour //伤害块
 
             // Loaded points are appended after any existing ones, so loading after Start keeps the
             // two default points in front.
-            GameObject lis_TrackPointOne = Instantiate(TrackPoint, Track.transform);
-            lis_TrackPointOne.name = gameObject.name + "_" + lis_TrackPoint.Count;
-            lis_TrackPointOne.gameObject.SetActive(true);
-            lis_TrackPointOne.transform.localPosition = new Vector3(x, y, ObjZ);
-            MTUtils.FindComponent<TextMesh>(lis_TrackPointOne, "tx_index").text = lis_TrackPoint.Count.ToString();
-            lis_TrackPoint.Add(new TrackData(lis_TrackPointOne, time));
+            GameObject point = Instantiate(TrackPoint, Track.transform);
+            point.name = gameObject.name + "_" + lis_TrackPoint.Count;
+            point.gameObject.SetActive(true);
+            point.transform.localPosition = new Vector3(x, y, ObjZ);
+            MTUtils.FindComponent<TextMesh>(point, "tx_index").text = lis_TrackPoint.Count.ToString();
+            lis_TrackPoint.Add(new TrackData(point, time));
         }
 
         string[] linePos = Json_LineData["linepos"].ToString().Split(new char[] { '|' });
