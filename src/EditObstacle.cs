@@ -320,9 +320,7 @@ public class EditObstacle : MonoBehaviour //伤害块
         {
             // FindIndex gives -1 for an object that is not a point of this path, which then
             // skips the list lookup below and hides the panel.
-            int index = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
-            SelectIndex = index;
-          
+            SelectIndex = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
         }
         else
         {
