@@ -255,23 +255,23 @@ public class EditObstacle : MonoBehaviour //伤害块
     {
         Track.positionCount = lis_TrackPoint.Count;
 
-        Vector3[] pattern = new Vector3[lis_TrackPoint.Count];
+        Vector3[] positions = new Vector3[lis_TrackPoint.Count];
         for (int i = 0; i < lis_TrackPoint.Count; i++)
         {
             //放大缩小
             lis_TrackPoint[i].ObjTrack.transform.localScale = Vector3.one * 0.1f * (3f + ObjZ) * 0.5f;
             //更新轨迹点的Z轴
-            Vector3 temp1 = lis_TrackPoint[i].ObjTrack.transform.position;
+            Vector3 worldPos = lis_TrackPoint[i].ObjTrack.transform.position;
             // Points are pinned to world z = ObjZ each refresh so the line stays on the model's
             // depth plane.
-            temp1.z = ObjZ;
-            lis_TrackPoint[i].ObjTrack.transform.position = temp1;
-            pattern[i] = lis_TrackPoint[i].ObjTrack.transform.position;
+            worldPos.z = ObjZ;
+            lis_TrackPoint[i].ObjTrack.transform.position = worldPos;
+            positions[i] = lis_TrackPoint[i].ObjTrack.transform.position;
 
             // Labels follow list order, so inserts and removals renumber every point.
             MTUtils.FindComponent<TextMesh>(lis_TrackPoint[i].ObjTrack, "tx_index").text = $"{i}";
         }
-        Track.SetPositions(pattern);
+        Track.SetPositions(positions);
     }
     private void OnClickSetting()
     {
