@@ -126,7 +126,7 @@ public class EditObstacle : MonoBehaviour //伤害块
             Vector3 localPos = ScenePrefab.localPosition;
             localPos.x += -1f;
             pointOne.transform.localPosition = localPos;
-            MTUtils.FindComponent<TextMesh>(pointOne, "tx_index").text = 0.ToString();
+            MTUtils.FindComponent<TextMesh>(pointOne, "tx_index").text = "0";
             lis_TrackPoint.Add(new TrackData(pointOne, 1));
 
             GameObject pointTwo = Instantiate(TrackPoint, Track.transform);
@@ -135,7 +135,7 @@ public class EditObstacle : MonoBehaviour //伤害块
             Vector3 localPos2 = ScenePrefab.localPosition;
             localPos2.x += 1f;
             pointTwo.transform.localPosition = localPos2;
-            MTUtils.FindComponent<TextMesh>(pointTwo, "tx_index").text = 1.ToString();
+            MTUtils.FindComponent<TextMesh>(pointTwo, "tx_index").text = "1";
             lis_TrackPoint.Add(new TrackData(pointTwo, 1));
         }
 
