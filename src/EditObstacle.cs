@@ -400,12 +400,12 @@ public class EditObstacle : MonoBehaviour //伤害块
         // Output has no outer braces and values are quoted strings; the caller must wrap it, and
         // LoadJson parses each value from text.
         string str = "\"name\":\"Edit_Obstacle\",";
-        str += "\"objz\":" + "\"" + ObjZ + "\"" + ",";
-        str += "\"movetype\":" + "\"" + MoveType + "\"" + ",";
-        str += "\"istarger\":" + "\"" + IsTarget + "\"" + ",";
-        str += "\"speed\":" + "\"" + Speed + "\"" + ",";
-        str += "\"objname\":" + "\"" + ObjectName + "\"" + ",";
-        str += "\"linepos\":" + "\"" + ScenePrefab.localPosition.x + "|" + ScenePrefab.localPosition.y + "\"" + ",";
+        str += "\"objz\":\"" + ObjZ + "\",";
+        str += "\"movetype\":\"" + MoveType + "\",";
+        str += "\"istarger\":\"" + IsTarget + "\",";
+        str += "\"speed\":\"" + Speed + "\",";
+        str += "\"objname\":\"" + ObjectName + "\",";
+        str += "\"linepos\":\"" + ScenePrefab.localPosition.x + "|" + ScenePrefab.localPosition.y + "\",";
         string VecString = "";
         for (int i = 0; i < lis_TrackPoint.Count; i++)
         {
