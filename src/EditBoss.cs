@@ -69,16 +69,16 @@ public class EditBoss : MonoBehaviour
     {
         // These handlers are wired in Start, after Awake has found ScenePrefab and Track, which
         // they use.
-        sEditorLis.ED_Centered += new ED_Void(OnClickCentered);
-        sEditorLis.ED_Mirroring += new ED_Void(OnClickMirroring);
+        sEditorLis.ED_Centered += OnClickCentered;
+        sEditorLis.ED_Mirroring += OnClickMirroring;
         sEditorLis.ED_Copy += ED_Copy;
-        sEditorLis.ED_ChangeRectObj_01 += new ED_Void_F(OnChangeInput01);
-        sEditorLis.ED_ChangeRectObj_02 += new ED_Void_F(OnChangeInput02);
-        sEditorLis.ED_SetDirection_01 += new ED_Void_I(OnSetDirection01);
-        sEditorLis.ED_Changed_Float_1 += new ED_Void_F(OnChanged_Float_1);
-        sEditorLis.ED_Changed_Float_2 += new ED_Void_F(OnChanged_Float_2);
-        sEditorLis.ED_ChangeDirection += new ED_Void_F(OnChangeDirection);
-        sEditorLis.ED_ChangedName += new ED_Void_S(OnChangedName);
+        sEditorLis.ED_ChangeRectObj_01 += OnChangeInput01;
+        sEditorLis.ED_ChangeRectObj_02 += OnChangeInput02;
+        sEditorLis.ED_SetDirection_01 += OnSetDirection01;
+        sEditorLis.ED_Changed_Float_1 += OnChanged_Float_1;
+        sEditorLis.ED_Changed_Float_2 += OnChanged_Float_2;
+        sEditorLis.ED_ChangeDirection += OnChangeDirection;
+        sEditorLis.ED_ChangedName += OnChangedName;
         sEditorLis.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         sPointEditPanel = Singleton<PoolManager>.Instance.CreatePool(@"UI/Prefabs/Edit/PointEditPanel", EditParent.transform);
         MTUtils.FindComponent<Button>(sPointEditPanel, "LeftAdd").onClick.AddListener(OnClickLeftAdd);
