@@ -33,7 +33,7 @@ public class EditBoss : MonoBehaviour
             isSelect = value;
             sEditorLis.gameObject.SetActive(isSelect);
             // The path is shown only while selected and when MoveType is not 0; OnChangeDirection
-            // applies the same rule on change.
+            // shows or hides it by MoveType alone.
             Track.gameObject.SetActive(isSelect && MoveType != 0);
             if (sPointEditPanel)
             {
