@@ -227,9 +227,9 @@ public class EditBoss : MonoBehaviour
             lis_TrackPoint[i].ObjTrack.transform.localScale = Vector3.one * 0.1f * (3 + ObjZ) * 0.5f;
             // The world z of every point is forced to ObjZ, so dragging can never move a point off
             // the boss's plane.
-            var scale = lis_TrackPoint[i].ObjTrack.transform.position;
-            scale.z = ObjZ;
-            lis_TrackPoint[i].ObjTrack.transform.position = scale;
+            var worldPos = lis_TrackPoint[i].ObjTrack.transform.position;
+            worldPos.z = ObjZ;
+            lis_TrackPoint[i].ObjTrack.transform.position = worldPos;
             pos[i] = lis_TrackPoint[i].ObjTrack.transform.position;
             MTUtils.FindComponent<TextMesh>(lis_TrackPoint[i].ObjTrack, "tx_index").text = "" + i;
         }
