@@ -293,11 +293,10 @@ public class EditBoss : MonoBehaviour
         SelectTrack = obj;
         if (obj)
         {
-            int index = lis_TrackPoint.FindIndex((item) =>
+            SelectIndex = lis_TrackPoint.FindIndex((item) =>
             {
                 return item.ObjTrack == obj;
             });
-            SelectIndex = index;
         }
         else
         {
