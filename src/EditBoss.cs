@@ -242,7 +242,7 @@ public class EditBoss : MonoBehaviour
     private void OnChangeInput01(float obj)
     {
         ObjZ = obj;
-        ScenePrefab.localPosition = new UnityEngine.Vector3(ScenePrefab.localPosition.x, ScenePrefab.localPosition.y, obj);
+        ScenePrefab.localPosition = new Vector3(ScenePrefab.localPosition.x, ScenePrefab.localPosition.y, obj);
         UpdateLineRender();
     }
     private void OnChangeInput02(float sped)
@@ -253,14 +253,14 @@ public class EditBoss : MonoBehaviour
     {
         if (ScenePrefab)
         {
-            ScenePrefab.localPosition = new UnityEngine.Vector3(0, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
+            ScenePrefab.localPosition = new Vector3(0, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
         }
     }
     private void OnClickMirroring()
     {
         if (ScenePrefab)
         {
-            ScenePrefab.localPosition = new UnityEngine.Vector3(ScenePrefab.localPosition.x * -1, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
+            ScenePrefab.localPosition = new Vector3(ScenePrefab.localPosition.x * -1, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
         }
     }
     private void OnChanged_Float_1(float b)
@@ -365,14 +365,14 @@ public class EditBoss : MonoBehaviour
             GameObject childPoint = Instantiate(TrackPoint, Track.transform);
             childPoint.name = gameObject.name + "_" + lis_TrackPoint.Count;
             childPoint.gameObject.SetActive(true);
-            childPoint.transform.localPosition = new UnityEngine.Vector3(x, y, ObjZ);
+            childPoint.transform.localPosition = new Vector3(x, y, ObjZ);
             MTUtils.FindComponent<TextMesh>(childPoint, "tx_index").text = "" + lis_TrackPoint.Count;
             lis_TrackPoint.Add(new TrackData(childPoint, time));
         }
 
         var vecs2 = Json_LineData["linepos"].ToString().Split('|');
         // Only x and y of the boss position are stored; z always follows ObjZ.
-        ScenePrefab.localPosition = new UnityEngine.Vector3(float.Parse(vecs2[0]), float.Parse(vecs2[1]), ObjZ);
+        ScenePrefab.localPosition = new Vector3(float.Parse(vecs2[0]), float.Parse(vecs2[1]), ObjZ);
 
         UpdateLineRender();
     }
