@@ -149,11 +149,11 @@ public class EditBoss : MonoBehaviour
     }
     void OnEndEditostopTime(string str)
     {
-        float time;
+        float newTime;
         // Text that does not parse sets the stop time to 0.
-        float.TryParse(str, out time);
+        float.TryParse(str, out newTime);
         stopTime.text = str;
-        lis_TrackPoint[SelectIndex].StopTime = time;
+        lis_TrackPoint[SelectIndex].StopTime = newTime;
     }
     private void OnClickLeftAdd()
     {
