@@ -370,9 +370,9 @@ public class EditBoss : MonoBehaviour
             lis_TrackPoint.Add(new TrackData(childPoint, time));
         }
 
-        var vecs2 = Json_LineData["linepos"].ToString().Split('|');
+        var linePos = Json_LineData["linepos"].ToString().Split('|');
         // Only x and y of the boss position are stored; z always follows ObjZ.
-        ScenePrefab.localPosition = new Vector3(float.Parse(vecs2[0]), float.Parse(vecs2[1]), ObjZ);
+        ScenePrefab.localPosition = new Vector3(float.Parse(linePos[0]), float.Parse(linePos[1]), ObjZ);
 
         UpdateLineRender();
     }
