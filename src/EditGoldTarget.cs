@@ -78,8 +78,7 @@ public class EditGoldTarget : MonoBehaviour
             Vector3 TrackPos = ScenePrefab.localPosition;
             TrackPos.x -= 1;
             trackData01.transform.localPosition = TrackPos;
-            var index = MTUtils.FindComponent<TextMesh>(trackData01, "tx_index");
-            index.text = "0";
+            MTUtils.FindComponent<TextMesh>(trackData01, "tx_index").text = "0";
             lis_TrackPoint.Add(new TrackData(trackData01,1));
 
             GameObject trackData02 = GameObject.Instantiate(TrackPoint, Track.transform);
