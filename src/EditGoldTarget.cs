@@ -141,11 +141,11 @@ public class EditGoldTarget : MonoBehaviour
     Text time;
     void OnEndEditostopTime(string str)
     {
-        float i;
+        float newTime;
         // Text that does not parse stores 0 as the stop time.
-        float.TryParse(str, out i);
+        float.TryParse(str, out newTime);
         stopTime.text = str;
-        lis_TrackPoint[SelectIndex].StopTime = i;
+        lis_TrackPoint[SelectIndex].StopTime = newTime;
     }
 
     void OnClickLeftAdd()
