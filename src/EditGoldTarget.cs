@@ -283,10 +283,9 @@ public class EditGoldTarget : MonoBehaviour
         SelectTrack = obj;
         if (obj)
         {
-            // FindIndex returns -1 when obj is not in the list. The field is then left as it is
+            // FindIndex returns -1 when obj is not in the list. SelectIndex is then -1
             // and the panel is hidden.
-            var index = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
-            SelectIndex = index;
+            SelectIndex = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
         }
         else
         {
