@@ -72,23 +72,23 @@ public class EditGoldTarget : MonoBehaviour
         // two points, so the line always has a start and an end.
         if (lis_TrackPoint.Count == 0)
         {
-            GameObject trackData01 = GameObject.Instantiate(TrackPoint, Track.transform);
-            trackData01.name = name + "_" + lis_TrackPoint.Count;
-            trackData01.gameObject.SetActive(true);
+            GameObject point01 = GameObject.Instantiate(TrackPoint, Track.transform);
+            point01.name = name + "_" + lis_TrackPoint.Count;
+            point01.gameObject.SetActive(true);
             Vector3 TrackPos = ScenePrefab.localPosition;
             TrackPos.x -= 1;
-            trackData01.transform.localPosition = TrackPos;
-            MTUtils.FindComponent<TextMesh>(trackData01, "tx_index").text = "0";
-            lis_TrackPoint.Add(new TrackData(trackData01,1));
+            point01.transform.localPosition = TrackPos;
+            MTUtils.FindComponent<TextMesh>(point01, "tx_index").text = "0";
+            lis_TrackPoint.Add(new TrackData(point01,1));
 
-            GameObject trackData02 = GameObject.Instantiate(TrackPoint, Track.transform);
-            trackData02.name = name + "_" + lis_TrackPoint.Count;
-            trackData02.gameObject.SetActive(true);
+            GameObject point02 = GameObject.Instantiate(TrackPoint, Track.transform);
+            point02.name = name + "_" + lis_TrackPoint.Count;
+            point02.gameObject.SetActive(true);
             Vector3 EndPoint = ScenePrefab.localPosition;
             EndPoint.x += 1;
-            trackData02.transform.localPosition = EndPoint;
-            MTUtils.FindComponent<TextMesh>(trackData02, "tx_index").text = "1";
-            lis_TrackPoint.Add(new TrackData(trackData02, 1));
+            point02.transform.localPosition = EndPoint;
+            MTUtils.FindComponent<TextMesh>(point02, "tx_index").text = "1";
+            lis_TrackPoint.Add(new TrackData(point02, 1));
         }
         UpdateLineRender();
         OnChangeInput01(ObjZ);
