@@ -209,7 +209,7 @@ public class EditGoldTarget : MonoBehaviour
     void UpdateLineRender()
     {
         Track.positionCount = lis_TrackPoint.Count;
-        Vector3[] myData = new Vector3[lis_TrackPoint.Count];
+        Vector3[] positions = new Vector3[lis_TrackPoint.Count];
         for (int i = 0; i < lis_TrackPoint.Count; i++)
         {
             // Marker scale grows with depth. At ObjZ = 10 it is 0.1 * 13 * 0.5 = 0.65.
@@ -219,10 +219,10 @@ public class EditGoldTarget : MonoBehaviour
             // the depth changes.
             mypos.z = ObjZ;
             lis_TrackPoint[i].ObjTrack.transform.position = mypos;
-            myData[i] = lis_TrackPoint[i].ObjTrack.transform.position;
+            positions[i] = lis_TrackPoint[i].ObjTrack.transform.position;
             MTUtils.FindComponent<TextMesh>(lis_TrackPoint[i].ObjTrack, "tx_index").text = i + "";
         }
-        Track.SetPositions(myData);
+        Track.SetPositions(positions);
     }
 
     void OnClickSetting()
