@@ -383,14 +383,14 @@ public class EditGoldTarget : MonoBehaviour
         str += "\"" + "speed" + "\":\"" + Speed + "\",";
         str += "\"" + "objname" + "\":\"" + ObjectName + "\",";
         str += "\"" + "linepos" + "\":\"" + ScenePrefab.localPosition.x + "|" + ScenePrefab.localPosition.y + "\",";
-        string mytemp = "";
+        string vec = "";
         for (int i = 0; i < lis_TrackPoint.Count; i++)
         {
             // Only local x and y are saved for each point. Z is rebuilt from ObjZ on load.
-            mytemp += lis_TrackPoint[i].ObjTrack.transform.localPosition.x + "|" + lis_TrackPoint[i].ObjTrack.transform.localPosition.y + "|" + lis_TrackPoint[i].StopTime + "|";
+            vec += lis_TrackPoint[i].ObjTrack.transform.localPosition.x + "|" + lis_TrackPoint[i].ObjTrack.transform.localPosition.y + "|" + lis_TrackPoint[i].StopTime + "|";
         }
 
-        str += "\"" + "vec" + "\":\"" + mytemp + "\"";
+        str += "\"" + "vec" + "\":\"" + vec + "\"";
         return str;
     }
 
