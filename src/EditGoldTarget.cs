@@ -66,7 +66,7 @@ public class EditGoldTarget : MonoBehaviour
         MTUtils.FindComponent<Button>(sPointEditPanel, "Destroy").onClick.AddListener(OnClicDestroy);
         stopTime = MTUtils.FindComponent<InputField>(sPointEditPanel, "stopTime");
         stopTime.onEndEdit.AddListener(OnEndEditostopTime);
-        time = MTUtils.FindComponent<UnityEngine.UI.Text>(sPointEditPanel, "time");
+        time = MTUtils.FindComponent<Text>(sPointEditPanel, "time");
         // The two starting points are made only when LoadJson has not filled the list before
         // Start. They sit one unit left and right of the object. OnClicDestroy never goes below
         // two points, so the line always has a start and an end.
