@@ -327,20 +327,20 @@ public class EditGoldTarget : MonoBehaviour
         // Every value is read with ToString and then parsed, because ToJson writes all numbers as
         // quoted strings. Parsing uses the current culture, so the file must be read under the
         // same decimal separator it was written with.
-        ObjZ = float.Parse((Json_LineData["objz"]).ToString());
+        ObjZ = float.Parse(Json_LineData["objz"].ToString());
         sEditorLis.UpdateLabelChangeInput01(ObjZ);
-        Speed = float.Parse((Json_LineData["speed"]).ToString());
+        Speed = float.Parse(Json_LineData["speed"].ToString());
         // This passes Speed to OnChangeDirection, which sets MoveType from the speed and shows or
         // hides the track by it. The MoveType call below then overwrites that result.
         OnChangeDirection(Speed);
         sEditorLis.UpdateLabelChangeInput02(Speed);
-        MoveType = int.Parse((Json_LineData["movetype"]).ToString());
+        MoveType = int.Parse(Json_LineData["movetype"].ToString());
         OnChangeDirection(MoveType);
         sEditorLis.UpdateLabelDirection(MoveType.ToString());
-        IsTarget = int.Parse((Json_LineData["istarger"]).ToString());
+        IsTarget = int.Parse(Json_LineData["istarger"].ToString());
         OnSetDirection01(IsTarget);
         sEditorLis.SetDirection01(IsTarget);
-        ObjectName = (Json_LineData["objname"]).ToString();
+        ObjectName = Json_LineData["objname"].ToString();
         OnChangedName(ObjectName);
         sEditorLis.UpdateLabelName(ObjectName);
 
