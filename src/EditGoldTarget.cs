@@ -375,14 +375,14 @@ public class EditGoldTarget : MonoBehaviour
     public string ToJson()
     {
         //名称
-        string str = "\"name\":\"" + "Edit_" + "GoldTarget" + "\",";
+        string str = "\"name\":\"Edit_GoldTarget\",";
         //Objz
-        str += "\"" + "objz" + "\":\"" + ObjZ + "\",";
-        str += "\"" + "movetype" + "\":\"" + MoveType + "\",";
-        str += "\"" + "istarger" + "\":\"" + IsTarget + "\",";
-        str += "\"" + "speed" + "\":\"" + Speed + "\",";
-        str += "\"" + "objname" + "\":\"" + ObjectName + "\",";
-        str += "\"" + "linepos" + "\":\"" + ScenePrefab.localPosition.x + "|" + ScenePrefab.localPosition.y + "\",";
+        str += "\"objz\":\"" + ObjZ + "\",";
+        str += "\"movetype\":\"" + MoveType + "\",";
+        str += "\"istarger\":\"" + IsTarget + "\",";
+        str += "\"speed\":\"" + Speed + "\",";
+        str += "\"objname\":\"" + ObjectName + "\",";
+        str += "\"linepos\":\"" + ScenePrefab.localPosition.x + "|" + ScenePrefab.localPosition.y + "\",";
         string vec = "";
         for (int i = 0; i < lis_TrackPoint.Count; i++)
         {
@@ -390,7 +390,7 @@ public class EditGoldTarget : MonoBehaviour
             vec += lis_TrackPoint[i].ObjTrack.transform.localPosition.x + "|" + lis_TrackPoint[i].ObjTrack.transform.localPosition.y + "|" + lis_TrackPoint[i].StopTime + "|";
         }
 
-        str += "\"" + "vec" + "\":\"" + vec + "\"";
+        str += "\"vec\":\"" + vec + "\"";
         return str;
     }
 
