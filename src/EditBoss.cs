@@ -33,7 +33,7 @@ public class EditBoss : MonoBehaviour
             isSelect = value;
             sEditorLis.gameObject.SetActive(isSelect);
             // The path is shown only while selected and when MoveType is not 0; OnChangeDirection
-            // applies the same rule on change.
+            // shows or hides it by MoveType alone.
             Track.gameObject.SetActive(isSelect && MoveType != 0);
             if (sPointEditPanel)
             {
@@ -69,16 +69,16 @@ public class EditBoss : MonoBehaviour
     {
         // These handlers are wired in Start, after Awake has found ScenePrefab and Track, which
         // they use.
-        sEditorLis.ED_Centered += new ED_Void(OnClickCentered);
-        sEditorLis.ED_Mirroring += new ED_Void(OnClickMirroring);
+        sEditorLis.ED_Centered += OnClickCentered;
+        sEditorLis.ED_Mirroring += OnClickMirroring;
         sEditorLis.ED_Copy += ED_Copy;
-        sEditorLis.ED_ChangeRectObj_01 += new ED_Void_F(OnChangeInput01);
-        sEditorLis.ED_ChangeRectObj_02 += new ED_Void_F(OnChangeInput02);
-        sEditorLis.ED_SetDirection_01 += new ED_Void_I(OnSetDirection01);
-        sEditorLis.ED_Changed_Float_1 += new ED_Void_F(OnChanged_Float_1);
-        sEditorLis.ED_Changed_Float_2 += new ED_Void_F(OnChanged_Float_2);
-        sEditorLis.ED_ChangeDirection += new ED_Void_F(OnChangeDirection);
-        sEditorLis.ED_ChangedName += new ED_Void_S(OnChangedName);
+        sEditorLis.ED_ChangeRectObj_01 += OnChangeInput01;
+        sEditorLis.ED_ChangeRectObj_02 += OnChangeInput02;
+        sEditorLis.ED_SetDirection_01 += OnSetDirection01;
+        sEditorLis.ED_Changed_Float_1 += OnChanged_Float_1;
+        sEditorLis.ED_Changed_Float_2 += OnChanged_Float_2;
+        sEditorLis.ED_ChangeDirection += OnChangeDirection;
+        sEditorLis.ED_ChangedName += OnChangedName;
         sEditorLis.GetComponent<RectTransform>().anchoredPosition = Vector2.zero;
         sPointEditPanel = Singleton<PoolManager>.Instance.CreatePool(@"UI/Prefabs/Edit/PointEditPanel", EditParent.transform);
         MTUtils.FindComponent<Button>(sPointEditPanel, "LeftAdd").onClick.AddListener(OnClickLeftAdd);
@@ -149,11 +149,11 @@ public class EditBoss : MonoBehaviour
     }
     void OnEndEditostopTime(string str)
     {
-        float time;
+        float newTime;
         // Text that does not parse sets the stop time to 0.
-        float.TryParse(str, out time);
+        float.TryParse(str, out newTime);
         stopTime.text = str;
-        lis_TrackPoint[SelectIndex].StopTime = time;
+        lis_TrackPoint[SelectIndex].StopTime = newTime;
     }
     private void OnClickLeftAdd()
     {
@@ -227,9 +227,9 @@ public class EditBoss : MonoBehaviour
             lis_TrackPoint[i].ObjTrack.transform.localScale = Vector3.one * 0.1f * (3 + ObjZ) * 0.5f;
             // The world z of every point is forced to ObjZ, so dragging can never move a point off
             // the boss's plane.
-            var scale = lis_TrackPoint[i].ObjTrack.transform.position;
-            scale.z = ObjZ;
-            lis_TrackPoint[i].ObjTrack.transform.position = scale;
+            var worldPos = lis_TrackPoint[i].ObjTrack.transform.position;
+            worldPos.z = ObjZ;
+            lis_TrackPoint[i].ObjTrack.transform.position = worldPos;
             pos[i] = lis_TrackPoint[i].ObjTrack.transform.position;
             MTUtils.FindComponent<TextMesh>(lis_TrackPoint[i].ObjTrack, "tx_index").text = "" + i;
         }
@@ -242,7 +242,7 @@ public class EditBoss : MonoBehaviour
     private void OnChangeInput01(float obj)
     {
         ObjZ = obj;
-        ScenePrefab.localPosition = new UnityEngine.Vector3(ScenePrefab.localPosition.x, ScenePrefab.localPosition.y, obj);
+        ScenePrefab.localPosition = new Vector3(ScenePrefab.localPosition.x, ScenePrefab.localPosition.y, obj);
         UpdateLineRender();
     }
     private void OnChangeInput02(float sped)
@@ -253,14 +253,14 @@ public class EditBoss : MonoBehaviour
     {
         if (ScenePrefab)
         {
-            ScenePrefab.localPosition = new UnityEngine.Vector3(0, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
+            ScenePrefab.localPosition = new Vector3(0, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
         }
     }
     private void OnClickMirroring()
     {
         if (ScenePrefab)
         {
-            ScenePrefab.localPosition = new UnityEngine.Vector3(ScenePrefab.localPosition.x * -1, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
+            ScenePrefab.localPosition = new Vector3(ScenePrefab.localPosition.x * -1, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
         }
     }
     private void OnChanged_Float_1(float b)
@@ -293,11 +293,10 @@ public class EditBoss : MonoBehaviour
         SelectTrack = obj;
         if (obj)
         {
-            int index = lis_TrackPoint.FindIndex((item) =>
+            SelectIndex = lis_TrackPoint.FindIndex((item) =>
             {
                 return item.ObjTrack == obj;
             });
-            SelectIndex = index;
         }
         else
         {
@@ -366,14 +365,14 @@ public class EditBoss : MonoBehaviour
             GameObject childPoint = Instantiate(TrackPoint, Track.transform);
             childPoint.name = gameObject.name + "_" + lis_TrackPoint.Count;
             childPoint.gameObject.SetActive(true);
-            childPoint.transform.localPosition = new UnityEngine.Vector3(x, y, ObjZ);
+            childPoint.transform.localPosition = new Vector3(x, y, ObjZ);
             MTUtils.FindComponent<TextMesh>(childPoint, "tx_index").text = "" + lis_TrackPoint.Count;
             lis_TrackPoint.Add(new TrackData(childPoint, time));
         }
 
-        var vecs2 = Json_LineData["linepos"].ToString().Split('|');
+        var linePos = Json_LineData["linepos"].ToString().Split('|');
         // Only x and y of the boss position are stored; z always follows ObjZ.
-        ScenePrefab.localPosition = new UnityEngine.Vector3(float.Parse(vecs2[0]), float.Parse(vecs2[1]), ObjZ);
+        ScenePrefab.localPosition = new Vector3(float.Parse(linePos[0]), float.Parse(linePos[1]), ObjZ);
 
         UpdateLineRender();
     }

@@ -66,30 +66,29 @@ public class EditGoldTarget : MonoBehaviour
         MTUtils.FindComponent<Button>(sPointEditPanel, "Destroy").onClick.AddListener(OnClicDestroy);
         stopTime = MTUtils.FindComponent<InputField>(sPointEditPanel, "stopTime");
         stopTime.onEndEdit.AddListener(OnEndEditostopTime);
-        time = MTUtils.FindComponent<UnityEngine.UI.Text>(sPointEditPanel, "time");
+        time = MTUtils.FindComponent<Text>(sPointEditPanel, "time");
         // The two starting points are made only when LoadJson has not filled the list before
         // Start. They sit one unit left and right of the object. OnClicDestroy never goes below
         // two points, so the line always has a start and an end.
         if (lis_TrackPoint.Count == 0)
         {
-            GameObject trackData01 = GameObject.Instantiate(TrackPoint, Track.transform);
-            trackData01.name = name + "_" + lis_TrackPoint.Count;
-            trackData01.gameObject.SetActive(true);
+            GameObject point01 = GameObject.Instantiate(TrackPoint, Track.transform);
+            point01.name = name + "_" + lis_TrackPoint.Count;
+            point01.gameObject.SetActive(true);
             Vector3 TrackPos = ScenePrefab.localPosition;
             TrackPos.x -= 1;
-            trackData01.transform.localPosition = TrackPos;
-            var index = MTUtils.FindComponent<TextMesh>(trackData01, "tx_index");
-            index.text = "0";
-            lis_TrackPoint.Add(new TrackData(trackData01,1));
+            point01.transform.localPosition = TrackPos;
+            MTUtils.FindComponent<TextMesh>(point01, "tx_index").text = "0";
+            lis_TrackPoint.Add(new TrackData(point01,1));
 
-            GameObject trackData02 = GameObject.Instantiate(TrackPoint, Track.transform);
-            trackData02.name = name + "_" + lis_TrackPoint.Count;
-            trackData02.gameObject.SetActive(true);
+            GameObject point02 = GameObject.Instantiate(TrackPoint, Track.transform);
+            point02.name = name + "_" + lis_TrackPoint.Count;
+            point02.gameObject.SetActive(true);
             Vector3 EndPoint = ScenePrefab.localPosition;
             EndPoint.x += 1;
-            trackData02.transform.localPosition = EndPoint;
-            MTUtils.FindComponent<TextMesh>(trackData02, "tx_index").text = "1";
-            lis_TrackPoint.Add(new TrackData(trackData02, 1));
+            point02.transform.localPosition = EndPoint;
+            MTUtils.FindComponent<TextMesh>(point02, "tx_index").text = "1";
+            lis_TrackPoint.Add(new TrackData(point02, 1));
         }
         UpdateLineRender();
         OnChangeInput01(ObjZ);
@@ -142,11 +141,11 @@ public class EditGoldTarget : MonoBehaviour
     Text time;
     void OnEndEditostopTime(string str)
     {
-        float i;
+        float newTime;
         // Text that does not parse stores 0 as the stop time.
-        float.TryParse(str, out i);
+        float.TryParse(str, out newTime);
         stopTime.text = str;
-        lis_TrackPoint[SelectIndex].StopTime = i;
+        lis_TrackPoint[SelectIndex].StopTime = newTime;
     }
 
     void OnClickLeftAdd()
@@ -210,7 +209,7 @@ public class EditGoldTarget : MonoBehaviour
     void UpdateLineRender()
     {
         Track.positionCount = lis_TrackPoint.Count;
-        Vector3[] myData = new Vector3[lis_TrackPoint.Count];
+        Vector3[] positions = new Vector3[lis_TrackPoint.Count];
         for (int i = 0; i < lis_TrackPoint.Count; i++)
         {
             // Marker scale grows with depth. At ObjZ = 10 it is 0.1 * 13 * 0.5 = 0.65.
@@ -220,10 +219,10 @@ public class EditGoldTarget : MonoBehaviour
             // the depth changes.
             mypos.z = ObjZ;
             lis_TrackPoint[i].ObjTrack.transform.position = mypos;
-            myData[i] = lis_TrackPoint[i].ObjTrack.transform.position;
+            positions[i] = lis_TrackPoint[i].ObjTrack.transform.position;
             MTUtils.FindComponent<TextMesh>(lis_TrackPoint[i].ObjTrack, "tx_index").text = i + "";
         }
-        Track.SetPositions(myData);
+        Track.SetPositions(positions);
     }
 
     void OnClickSetting()
@@ -284,10 +283,9 @@ public class EditGoldTarget : MonoBehaviour
         SelectTrack = obj;
         if (obj)
         {
-            // FindIndex returns -1 when obj is not in the list. The field is then left as it is
+            // FindIndex returns -1 when obj is not in the list. SelectIndex is then -1
             // and the panel is hidden.
-            var index = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
-            SelectIndex = index;
+            SelectIndex = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
         }
         else
         {
@@ -329,20 +327,20 @@ public class EditGoldTarget : MonoBehaviour
         // Every value is read with ToString and then parsed, because ToJson writes all numbers as
         // quoted strings. Parsing uses the current culture, so the file must be read under the
         // same decimal separator it was written with.
-        ObjZ = float.Parse((Json_LineData["objz"]).ToString());
+        ObjZ = float.Parse(Json_LineData["objz"].ToString());
         sEditorLis.UpdateLabelChangeInput01(ObjZ);
-        Speed = float.Parse((Json_LineData["speed"]).ToString());
+        Speed = float.Parse(Json_LineData["speed"].ToString());
         // This passes Speed to OnChangeDirection, which sets MoveType from the speed and shows or
         // hides the track by it. The MoveType call below then overwrites that result.
         OnChangeDirection(Speed);
         sEditorLis.UpdateLabelChangeInput02(Speed);
-        MoveType = int.Parse((Json_LineData["movetype"]).ToString());
+        MoveType = int.Parse(Json_LineData["movetype"].ToString());
         OnChangeDirection(MoveType);
         sEditorLis.UpdateLabelDirection(MoveType.ToString());
-        IsTarget = int.Parse((Json_LineData["istarger"]).ToString());
+        IsTarget = int.Parse(Json_LineData["istarger"].ToString());
         OnSetDirection01(IsTarget);
         sEditorLis.SetDirection01(IsTarget);
-        ObjectName = (Json_LineData["objname"]).ToString();
+        ObjectName = Json_LineData["objname"].ToString();
         OnChangedName(ObjectName);
         sEditorLis.UpdateLabelName(ObjectName);
 
@@ -377,22 +375,22 @@ public class EditGoldTarget : MonoBehaviour
     public string ToJson()
     {
         //名称
-        string str = "\"name\":\"" + "Edit_" + "GoldTarget" + "\",";
+        string str = "\"name\":\"Edit_GoldTarget\",";
         //Objz
-        str += "\"" + "objz" + "\":\"" + ObjZ + "\",";
-        str += "\"" + "movetype" + "\":\"" + MoveType + "\",";
-        str += "\"" + "istarger" + "\":\"" + IsTarget + "\",";
-        str += "\"" + "speed" + "\":\"" + Speed + "\",";
-        str += "\"" + "objname" + "\":\"" + ObjectName + "\",";
-        str += "\"" + "linepos" + "\":\"" + ScenePrefab.localPosition.x + "|" + ScenePrefab.localPosition.y + "\",";
-        string mytemp = "";
+        str += "\"objz\":\"" + ObjZ + "\",";
+        str += "\"movetype\":\"" + MoveType + "\",";
+        str += "\"istarger\":\"" + IsTarget + "\",";
+        str += "\"speed\":\"" + Speed + "\",";
+        str += "\"objname\":\"" + ObjectName + "\",";
+        str += "\"linepos\":\"" + ScenePrefab.localPosition.x + "|" + ScenePrefab.localPosition.y + "\",";
+        string vec = "";
         for (int i = 0; i < lis_TrackPoint.Count; i++)
         {
             // Only local x and y are saved for each point. Z is rebuilt from ObjZ on load.
-            mytemp += lis_TrackPoint[i].ObjTrack.transform.localPosition.x + "|" + lis_TrackPoint[i].ObjTrack.transform.localPosition.y + "|" + lis_TrackPoint[i].StopTime + "|";
+            vec += lis_TrackPoint[i].ObjTrack.transform.localPosition.x + "|" + lis_TrackPoint[i].ObjTrack.transform.localPosition.y + "|" + lis_TrackPoint[i].StopTime + "|";
         }
 
-        str += "\"" + "vec" + "\":\"" + mytemp + "\"";
+        str += "\"vec\":\"" + vec + "\"";
         return str;
     }
 

@@ -117,7 +117,7 @@ public class EditMove : MonoBehaviour
         time = MTUtils.FindComponent<Text>(sPointEditPanel, "time");
 
         // A new object starts with two points one unit left and right of the object, each with a
-        // stop time of 1; LoadJson appends after them if it runs before Start.
+        // stop time of 1; LoadJson appends after them if it runs after Start.
         if (lis_TrackPoint.Count == 0)
         {
             GameObject go = GameObject.Instantiate(TrackPoint, Track.transform);
@@ -182,12 +182,12 @@ public class EditMove : MonoBehaviour
 
     void OnEndEditostopTime(string str)
     {
-        float num = 0;
+        float newTime = 0;
         // Unparsable text stores a stop time of 0.
-        float.TryParse(str, out num);
+        float.TryParse(str, out newTime);
         stopTime.text = str;
 
-        lis_TrackPoint[SelectIndex].StopTime = num;
+        lis_TrackPoint[SelectIndex].StopTime = newTime;
     }
 
     void OnClickLeftAdd()
@@ -296,8 +296,8 @@ public class EditMove : MonoBehaviour
     void OnChangeInput01(float obj)
     {
         ObjZ = obj;
-        ScenePrefab.transform.localPosition =
-            new Vector3(ScenePrefab.transform.localPosition.x, ScenePrefab.transform.localPosition.y, obj);
+        ScenePrefab.localPosition =
+            new Vector3(ScenePrefab.localPosition.x, ScenePrefab.localPosition.y, obj);
         UpdateLineRender();
     }
 
@@ -310,8 +310,8 @@ public class EditMove : MonoBehaviour
     {
         if (ScenePrefab)
         {
-            ScenePrefab.transform.localPosition =
-            new Vector3(0, ScenePrefab.transform.localPosition.y, ScenePrefab.transform.localPosition.z);
+            ScenePrefab.localPosition =
+            new Vector3(0, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
         }
     }
 
@@ -319,8 +319,8 @@ public class EditMove : MonoBehaviour
     {
         if (ScenePrefab)
         {
-            ScenePrefab.transform.localPosition =
-            new Vector3(ScenePrefab.transform.localPosition.x * -1, ScenePrefab.transform.localPosition.y, ScenePrefab.transform.localPosition.z);
+            ScenePrefab.localPosition =
+            new Vector3(ScenePrefab.localPosition.x * -1, ScenePrefab.localPosition.y, ScenePrefab.localPosition.z);
         }
     }
 
@@ -348,8 +348,7 @@ public class EditMove : MonoBehaviour
         {
             // FindIndex gives -1 for an object that is not a point; the StopTime lookup below is
             // then skipped and the panel is hidden.
-            int index = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
-            SelectIndex = index;
+            SelectIndex = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
         }
         else
         {
@@ -406,9 +405,9 @@ public class EditMove : MonoBehaviour
         // the loop reads n points; a count that is not a multiple of three throws.
         for (int i = 0; i < (str.Length - 1);)
         {
-            float pos1 = float.Parse(str[i]);
+            float x = float.Parse(str[i]);
             i++;
-            float pos2 = float.Parse(str[i]);
+            float y = float.Parse(str[i]);
             i++;
             float time = float.Parse(str[i]);
             i++;
@@ -417,7 +416,7 @@ public class EditMove : MonoBehaviour
             go.name = this.gameObject.name + "_" + lis_TrackPoint.Count;
             go.gameObject.SetActive(true);
             // Points are placed at x and y from the data and at the object's depth.
-            go.transform.localPosition = new Vector3(pos1, pos2, ObjZ);
+            go.transform.localPosition = new Vector3(x, y, ObjZ);
             MTUtils.FindComponent<TextMesh>(go, "tx_index").text = lis_TrackPoint.Count + "";
             lis_TrackPoint.Add(new TrackData(go, time));
 

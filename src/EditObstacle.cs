@@ -120,23 +120,23 @@ public class EditObstacle : MonoBehaviour //伤害块
         // each with a stop time of 1; destroying points never goes below this pair.
         if(lis_TrackPoint.Count == 0)
         {
-            GameObject lis_TrackPointOne = Instantiate(TrackPoint, Track.transform);
-            lis_TrackPointOne.name = gameObject.name + "_" + lis_TrackPoint.Count;
-            lis_TrackPointOne.gameObject.SetActive(true);
+            GameObject pointOne = Instantiate(TrackPoint, Track.transform);
+            pointOne.name = gameObject.name + "_" + lis_TrackPoint.Count;
+            pointOne.gameObject.SetActive(true);
             Vector3 localPos = ScenePrefab.localPosition;
             localPos.x += -1f;
-            lis_TrackPointOne.transform.localPosition = localPos;
-            MTUtils.FindComponent<TextMesh>(lis_TrackPointOne, "tx_index").text = 0.ToString();
-            lis_TrackPoint.Add(new TrackData(lis_TrackPointOne, 1));
+            pointOne.transform.localPosition = localPos;
+            MTUtils.FindComponent<TextMesh>(pointOne, "tx_index").text = "0";
+            lis_TrackPoint.Add(new TrackData(pointOne, 1));
 
-            GameObject lis_TrackPointTwo = Instantiate(TrackPoint, Track.transform);
-            lis_TrackPointTwo.name = gameObject.name + "_" + lis_TrackPoint.Count;
-            lis_TrackPointTwo.gameObject.SetActive(true);
+            GameObject pointTwo = Instantiate(TrackPoint, Track.transform);
+            pointTwo.name = gameObject.name + "_" + lis_TrackPoint.Count;
+            pointTwo.gameObject.SetActive(true);
             Vector3 localPos2 = ScenePrefab.localPosition;
             localPos2.x += 1f;
-            lis_TrackPointTwo.transform.localPosition = localPos2;
-            MTUtils.FindComponent<TextMesh>(lis_TrackPointTwo, "tx_index").text = 1.ToString();
-            lis_TrackPoint.Add(new TrackData(lis_TrackPointTwo, 1));
+            pointTwo.transform.localPosition = localPos2;
+            MTUtils.FindComponent<TextMesh>(pointTwo, "tx_index").text = "1";
+            lis_TrackPoint.Add(new TrackData(pointTwo, 1));
         }
 
         UpdateLineRender();
@@ -255,23 +255,23 @@ public class EditObstacle : MonoBehaviour //伤害块
     {
         Track.positionCount = lis_TrackPoint.Count;
 
-        Vector3[] pattern = new Vector3[lis_TrackPoint.Count];
+        Vector3[] positions = new Vector3[lis_TrackPoint.Count];
         for (int i = 0; i < lis_TrackPoint.Count; i++)
         {
             //放大缩小
             lis_TrackPoint[i].ObjTrack.transform.localScale = Vector3.one * 0.1f * (3f + ObjZ) * 0.5f;
             //更新轨迹点的Z轴
-            Vector3 temp1 = lis_TrackPoint[i].ObjTrack.transform.position;
+            Vector3 worldPos = lis_TrackPoint[i].ObjTrack.transform.position;
             // Points are pinned to world z = ObjZ each refresh so the line stays on the model's
             // depth plane.
-            temp1.z = ObjZ;
-            lis_TrackPoint[i].ObjTrack.transform.position = temp1;
-            pattern[i] = lis_TrackPoint[i].ObjTrack.transform.position;
+            worldPos.z = ObjZ;
+            lis_TrackPoint[i].ObjTrack.transform.position = worldPos;
+            positions[i] = lis_TrackPoint[i].ObjTrack.transform.position;
 
             // Labels follow list order, so inserts and removals renumber every point.
             MTUtils.FindComponent<TextMesh>(lis_TrackPoint[i].ObjTrack, "tx_index").text = $"{i}";
         }
-        Track.SetPositions(pattern);
+        Track.SetPositions(positions);
     }
     private void OnClickSetting()
     {
@@ -320,9 +320,7 @@ public class EditObstacle : MonoBehaviour //伤害块
         {
             // FindIndex gives -1 for an object that is not a point of this path, which then
             // skips the list lookup below and hides the panel.
-            int index = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
-            SelectIndex = index;
-          
+            SelectIndex = lis_TrackPoint.FindIndex(item => item.ObjTrack == obj);
         }
         else
         {
@@ -383,12 +381,12 @@ public class EditObstacle : MonoBehaviour //伤害块
 
             // Loaded points are appended after any existing ones, so loading after Start keeps the
             // two default points in front.
-            GameObject lis_TrackPointOne = Instantiate(TrackPoint, Track.transform);
-            lis_TrackPointOne.name = gameObject.name + "_" + lis_TrackPoint.Count;
-            lis_TrackPointOne.gameObject.SetActive(true);
-            lis_TrackPointOne.transform.localPosition = new Vector3(x, y, ObjZ);
-            MTUtils.FindComponent<TextMesh>(lis_TrackPointOne, "tx_index").text = lis_TrackPoint.Count.ToString();
-            lis_TrackPoint.Add(new TrackData(lis_TrackPointOne, time));
+            GameObject point = Instantiate(TrackPoint, Track.transform);
+            point.name = gameObject.name + "_" + lis_TrackPoint.Count;
+            point.gameObject.SetActive(true);
+            point.transform.localPosition = new Vector3(x, y, ObjZ);
+            MTUtils.FindComponent<TextMesh>(point, "tx_index").text = lis_TrackPoint.Count.ToString();
+            lis_TrackPoint.Add(new TrackData(point, time));
         }
 
         string[] linePos = Json_LineData["linepos"].ToString().Split(new char[] { '|' });
@@ -402,12 +400,12 @@ public class EditObstacle : MonoBehaviour //伤害块
         // Output has no outer braces and values are quoted strings; the caller must wrap it, and
         // LoadJson parses each value from text.
         string str = "\"name\":\"Edit_Obstacle\",";
-        str += "\"objz\":" + "\"" + ObjZ + "\"" + ",";
-        str += "\"movetype\":" + "\"" + MoveType + "\"" + ",";
-        str += "\"istarger\":" + "\"" + IsTarget + "\"" + ",";
-        str += "\"speed\":" + "\"" + Speed + "\"" + ",";
-        str += "\"objname\":" + "\"" + ObjectName + "\"" + ",";
-        str += "\"linepos\":" + "\"" + ScenePrefab.localPosition.x + "|" + ScenePrefab.localPosition.y + "\"" + ",";
+        str += "\"objz\":\"" + ObjZ + "\",";
+        str += "\"movetype\":\"" + MoveType + "\",";
+        str += "\"istarger\":\"" + IsTarget + "\",";
+        str += "\"speed\":\"" + Speed + "\",";
+        str += "\"objname\":\"" + ObjectName + "\",";
+        str += "\"linepos\":\"" + ScenePrefab.localPosition.x + "|" + ScenePrefab.localPosition.y + "\",";
         string VecString = "";
         for (int i = 0; i < lis_TrackPoint.Count; i++)
         {

@@ -302,11 +302,10 @@ public class EditTarget : MonoBehaviour
         if (obj)
         {
             // FindIndex gives -1 when obj is not in the list.
-            int index = lis_TrackPoint.FindIndex(delegate (TrackData item)
+            SelectIndex = lis_TrackPoint.FindIndex(delegate (TrackData item)
             {
                 return item.ObjTrack == obj;
             });
-            SelectIndex = index;
         }
         else
         {
@@ -395,10 +394,10 @@ public class EditTarget : MonoBehaviour
 
         }
 
-        string[] lisPos_0 = Json_LineData["linepos"].ToString().Split('|');
+        string[] linePos = Json_LineData["linepos"].ToString().Split('|');
 
         // "linepos" holds x|y of the model, and its depth comes from ObjZ.
-        ScenePrefab.localPosition = new Vector3(float.Parse(lisPos_0[0]), float.Parse(lisPos_0[1]), ObjZ);
+        ScenePrefab.localPosition = new Vector3(float.Parse(linePos[0]), float.Parse(linePos[1]), ObjZ);
 
         UpdateLineRender();
 
