@@ -118,7 +118,7 @@ public class EditTouchPanel : EffectWidget
         {
             // IntervalTime is in milliseconds here, since the zoom and scale tweens below turn it
             // into seconds by multiplying by 0.001. Each tick raises the grade, up to 2.
-            Singleton<TimerManager>.Instance.DoLoop(SkinTemp.IntervalTime, SkinTemp.IntervalTime, new Handler(AddBulletSpeed));
+            Singleton<TimerManager>.Instance.DoLoop(SkinTemp.IntervalTime, SkinTemp.IntervalTime, AddBulletSpeed);
             DOTween.To(() => Camera.main.fieldOfView,
        a => Camera.main.fieldOfView = a, SkinTemp.Zoom, SkinTemp.IntervalTime * 0.001f * 3).SetId(Camera.main);
             sImage.transform.DOScale(Vector3.one * 1.5f, SkinTemp.IntervalTime * 0.001f * 3).SetId(sImage);
@@ -127,7 +127,7 @@ public class EditTouchPanel : EffectWidget
         {
             // In god mode, shots repeat at FiringRate for as long as the pointer stays down, and
             // nothing fires on release.
-            Singleton<TimerManager>.Instance.DoLoop(0, SkinTemp.FiringRate, new Handler(OnFier));
+            Singleton<TimerManager>.Instance.DoLoop(0, SkinTemp.FiringRate, OnFier);
         }
         // Running the move handler straight away puts the sight and the target at the start point
         // before any drag happens.
@@ -171,9 +171,9 @@ public class EditTouchPanel : EffectWidget
     {
         // The timers are cleared before the guard so that a release with no matching press still
         // stops any loops left running.
-        Singleton<TimerManager>.Instance.ClearTimer(new Handler(AddBulletSpeed));
-        Singleton<TimerManager>.Instance.ClearTimer(new Handler(OnFier));
-        Singleton<TimerManager>.Instance.ClearTimer(new Handler(AchieveTips));
+        Singleton<TimerManager>.Instance.ClearTimer(AddBulletSpeed);
+        Singleton<TimerManager>.Instance.ClearTimer(OnFier);
+        Singleton<TimerManager>.Instance.ClearTimer(AchieveTips);
         if (!IsCanTouch || !IsMoustDown)
         {
             return;
@@ -298,8 +298,8 @@ public class EditTouchPanel : EffectWidget
     {
         if (Singleton<TimerManager>.Instance)
         {
-            Singleton<TimerManager>.Instance.ClearTimer(new Handler(AddBulletSpeed));
-            Singleton<TimerManager>.Instance.ClearTimer(new Handler(OnFier));
+            Singleton<TimerManager>.Instance.ClearTimer(AddBulletSpeed);
+            Singleton<TimerManager>.Instance.ClearTimer(OnFier);
         }
     }
 }
