@@ -155,7 +155,7 @@ public class EditMapLis : MonoBehaviour
 
         }
 
-        RectTransform go = (RectTransform)GameObject.Instantiate(mGardeModel, mListView.transform);
+        RectTransform go = GameObject.Instantiate(mGardeModel, mListView.transform);
         go.gameObject.SetActive(true);
 
         if (tempMapTemplate != null)
