@@ -59,8 +59,8 @@ public class GamePanel : EffectWidget
         sp_btn_god = MTUtils.FindComponent<Image>(gameObject, "btn_god");
         MTUtils.FindComponent<Button>(gameObject, "btn_god").onClick.AddListener(OnClickGod);
         gunGod = MTUtils.FindComponent<ParticleSystem>(gameObject, "gunGod");
-        // The text for "@1006" names the sprite used for the retry title.
         sp_mask = MTUtils.FindComponent<Image>(gameObject, "sp_mask");
+        // The text for "@1006" names the sprite used for the retry title.
         Image sp_title = MTUtils.FindComponent<Image>(gameObject, "tryagain");
         sp_title.sprite = UGUIAtlas.GetSprite(UGUIAtlas.AtlasType.Game, StringTemplate.Tem("@1006").text);
         sp_title.SetNativeSize();
