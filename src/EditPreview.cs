@@ -124,8 +124,7 @@ public class EditPreview : EffectWidget
         if (json != "")
         {
             JsonData jd = JsonMapper.ToObject(json);
-            JsonData jsonData1 = jd["root"];
-            foreach (JsonData item in jsonData1)
+            foreach (JsonData item in jd["root"])
             {
                 switch (item["name"].ToString())
                 {
