@@ -168,9 +168,6 @@ public class HomePanel : EffectWidget
     /// </summary>
     void InitSetting()
     {
-        mSp_music = MTUtils.FindComponent<Image>(this.gameObject, "btn_music");
-        mSp_sound = MTUtils.FindComponent<Image>(this.gameObject, "btn_sound");
-        mSp_vibrate = MTUtils.FindComponent<Image>(this.gameObject, "btn_vibrate");
         mSp_sound = MTUtils.FindComponent<Image>(this.gameObject, "btn_sound");
         mSp_sound.GetComponent<Button>().onClick.AddListener(OnClickSound);
         mSp_sound.sprite = UGUIAtlas.GetSprite(UGUIAtlas.AtlasType.Game, MTUtils.IsOpenSoundEffect ? "Btn_sound_off" : "Btn_sound_on");
