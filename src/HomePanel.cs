@@ -271,7 +271,7 @@ public class HomePanel : EffectWidget
             overrect.gameObject.SetActive(false);
             Lis_OverRect.Add(overrect);
         }
-        Image tag = MTUtils.FindComponent<Image>(this.gameObject, "sp_boss");
+        Image sp_boss = MTUtils.FindComponent<Image>(this.gameObject, "sp_boss");
         // The marker comes from the last map's comma-separated list: "1" means boss and "2" means
         // gift. A later match wins, and if neither appears the sprite stays unchanged.
         string[] str_Lis = Lis_MapLis[Lis_MapLis.Length - 1].GameStartManage.Split(',');
@@ -281,12 +281,12 @@ public class HomePanel : EffectWidget
             {
                 case "1":
                     {
-                        tag.sprite = UGUIAtlas.GetSprite(UGUIAtlas.AtlasType.Game, "Level_boss");
+                        sp_boss.sprite = UGUIAtlas.GetSprite(UGUIAtlas.AtlasType.Game, "Level_boss");
                         break;
                     }
                 case "2":
                     {
-                        tag.sprite = UGUIAtlas.GetSprite(UGUIAtlas.AtlasType.Game, "Level_gift");
+                        sp_boss.sprite = UGUIAtlas.GetSprite(UGUIAtlas.AtlasType.Game, "Level_gift");
                         break;
                     }
                 default:
