@@ -93,7 +93,6 @@ public class EditorLis : EffectWidget
         SetFloat_1.gameObject.SetActive(false);
         SetRotate.gameObject.SetActive(false);
         SetName.gameObject.SetActive(false);
-        SetFloat_1.gameObject.SetActive(false);
         SetFloat_2.gameObject.SetActive(false);
 
         switch (EditorTypr)
