@@ -167,10 +167,10 @@ public class EditorLis : EffectWidget
     }
     private void OnTimeChanged(string arg0)
     {
-        float direction = 0;
-        if (float.TryParse(arg0, out direction))
+        float time = 0;
+        if (float.TryParse(arg0, out time))
         {
-            ED_ChangeTime?.Invoke(direction);
+            ED_ChangeTime?.Invoke(time);
         }
     }
     private void OnEndEditTime(string arg0)
