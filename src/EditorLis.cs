@@ -199,10 +199,10 @@ public class EditorLis : EffectWidget
     }
     private void OnChangedFloat_1(string arg0)
     {
-        float direction = 0;
-        if (float.TryParse(arg0, out direction))
+        float value = 0;
+        if (float.TryParse(arg0, out value))
         {
-            ED_Changed_Float_1?.Invoke(direction);
+            ED_Changed_Float_1?.Invoke(value);
         }
     }
     private void OnEndEdit_Float_1(string arg0)
@@ -217,10 +217,10 @@ public class EditorLis : EffectWidget
     }
     private void OnChangedFloat_2(string arg0)
     {
-        float direction = 0;
-        if (float.TryParse(arg0, out direction))
+        float value = 0;
+        if (float.TryParse(arg0, out value))
         {
-            ED_Changed_Float_2?.Invoke(direction);
+            ED_Changed_Float_2?.Invoke(value);
         }
     }
     private void OnEndEdit_Float_2(string arg0)
