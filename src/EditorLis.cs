@@ -285,8 +285,8 @@ public class EditorLis : EffectWidget
     {
         if (Btn_SetDirection_01 != null)
         {
-            MTUtils.FindComponent<RectTransform>(Btn_SetDirection_01.gameObject, "false").gameObject.SetActive(direction == -1 ? true : false);
-            MTUtils.FindComponent<RectTransform>(Btn_SetDirection_01.gameObject, "true").gameObject.SetActive(direction == 1 ? true : false);
+            MTUtils.FindComponent<RectTransform>(Btn_SetDirection_01.gameObject, "false").gameObject.SetActive(direction == -1);
+            MTUtils.FindComponent<RectTransform>(Btn_SetDirection_01.gameObject, "true").gameObject.SetActive(direction == 1);
             ValueDirection_01 = direction;
         }
     }
