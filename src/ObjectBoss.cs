@@ -113,9 +113,8 @@ public class ObjectBoss : EffectWidget
         }
         else
         {
-            string calldoc = ObjectName;
-            calldoc = calldoc.Remove(calldoc.Length - 1);
-            GameObject Substitute = LoadObject ? MTUtils.FindGameObjectByName(LoadObject.gameObject, calldoc) : null;
+            string substituteName = ObjectName.Remove(ObjectName.Length - 1);
+            GameObject Substitute = LoadObject ? MTUtils.FindGameObjectByName(LoadObject.gameObject, substituteName) : null;
             string[] vec = Json_LineData["vec"].ToString().Split('|');                              //移动路径坐标
             int i = 0;
             while (i < vec.Length - 1)
