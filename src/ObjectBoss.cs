@@ -192,31 +192,31 @@ public class ObjectBoss : EffectWidget
 
         if (MoveType == 3)
         {
-            List<int> SundayTargetNumber = new List<int>();
+            List<int> substituteIndexes = new List<int>();
             for (int j = 0; j < 3; j++)
             {
                 if (j >= lis_TrackPoint.Count - 1)
                     break;
 
                 int k = pahtpoint;
-                while (k == pahtpoint || SundayTargetNumber.Contains(k))
+                while (k == pahtpoint || substituteIndexes.Contains(k))
                     k = Random.Range(0, lis_TrackPoint.Count);
-                SundayTargetNumber.Add(k);
+                substituteIndexes.Add(k);
             }
             for (int l = 0; l < lis_Substitute.Count; l++)
             {
                 lis_Substitute[l].SetActive(false);
             }
 
-            for (int kk = 0; kk < SundayTargetNumber.Count; kk++)
+            for (int kk = 0; kk < substituteIndexes.Count; kk++)
             {
-                int lkk = SundayTargetNumber[kk];
+                int lkk = substituteIndexes[kk];
                 lis_Substitute[lkk].SetActive(true);
                 lis_Substitute[lkk].transform.DOScale(Vector3.one, 0.05f).SetDelay(Delayed);
                 if (Speed >= 100)
                 {
                     GameObject go_0 = Singleton<PoolManager>.Instance.CreatePool("Object/Substitute", PoolType.Effect);
-                    go_0.transform.position = lis_Substitute[SundayTargetNumber[kk]].transform.position;
+                    go_0.transform.position = lis_Substitute[substituteIndexes[kk]].transform.position;
 
                     Singleton<TimerManager>.Instance.DoOnce(2000, () =>
                     {
@@ -258,23 +258,23 @@ public class ObjectBoss : EffectWidget
 
     private void ShowSubstitute()
     {
-        List<int> SundayTargetNumber = new List<int>();
+        List<int> substituteIndexes = new List<int>();
         for (int j = 0; j < 3; j++)
         {
             if (j >= lis_TrackPoint.Count - 1)
                 break;
             int k = pahtpoint;
-            while (k == pahtpoint || SundayTargetNumber.Contains(k))
+            while (k == pahtpoint || substituteIndexes.Contains(k))
                 k = Random.Range(0, lis_TrackPoint.Count);
-            SundayTargetNumber.Add(k);
+            substituteIndexes.Add(k);
         }
-        for (int l = 0; l < SundayTargetNumber.Count; l++)
+        for (int l = 0; l < substituteIndexes.Count; l++)
         {
-            lis_Substitute[SundayTargetNumber[l]].SetActive(true);
-            lis_Substitute[SundayTargetNumber[l]].transform.localScale = Vector3.zero;
-            lis_Substitute[SundayTargetNumber[l]].transform.DOScale(Vector3.one, 0.1f).SetDelay(Delayed);
+            lis_Substitute[substituteIndexes[l]].SetActive(true);
+            lis_Substitute[substituteIndexes[l]].transform.localScale = Vector3.zero;
+            lis_Substitute[substituteIndexes[l]].transform.DOScale(Vector3.one, 0.1f).SetDelay(Delayed);
             GameObject go_0 = Singleton<PoolManager>.Instance.CreatePool("Object/Substitute", PoolType.Effect);
-            go_0.transform.position = lis_Substitute[SundayTargetNumber[l]].transform.position;
+            go_0.transform.position = lis_Substitute[substituteIndexes[l]].transform.position;
 
             Singleton<TimerManager>.Instance.DoOnce(2000, () =>
             {
