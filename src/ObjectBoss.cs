@@ -210,13 +210,13 @@ public class ObjectBoss : EffectWidget
 
             for (int kk = 0; kk < substituteIndexes.Count; kk++)
             {
-                int lkk = substituteIndexes[kk];
-                lis_Substitute[lkk].SetActive(true);
-                lis_Substitute[lkk].transform.DOScale(Vector3.one, 0.05f).SetDelay(Delayed);
+                int substituteIndex = substituteIndexes[kk];
+                lis_Substitute[substituteIndex].SetActive(true);
+                lis_Substitute[substituteIndex].transform.DOScale(Vector3.one, 0.05f).SetDelay(Delayed);
                 if (Speed >= 100)
                 {
                     GameObject go_0 = Singleton<PoolManager>.Instance.CreatePool("Object/Substitute", PoolType.Effect);
-                    go_0.transform.position = lis_Substitute[substituteIndexes[kk]].transform.position;
+                    go_0.transform.position = lis_Substitute[substituteIndex].transform.position;
 
                     Singleton<TimerManager>.Instance.DoOnce(2000, () =>
                     {
