@@ -59,12 +59,12 @@ public class ObjectTarget : EffectWidget {
         // A failed pool lookup is only logged, so the rest of setup still runs without a spawned
         // object.
         try {
-            Transform a = Singleton<PoolManager>.Instance.CreatePool("target/" + objname, PoolType.Object, this.ScenePrefab).transform;
-            a.localPosition = Vector3.zero;
+            Transform targetObject = Singleton<PoolManager>.Instance.CreatePool("target/" + objname, PoolType.Object, this.ScenePrefab).transform;
+            targetObject.localPosition = Vector3.zero;
             // Starts at zero scale so the 0.2 s tween grows it in.
-            a.localScale = Vector3.zero;
-            a.DOScale(Vector3.one, 0.2f);
-            var control = a.GetComponent<BrokenControl>();
+            targetObject.localScale = Vector3.zero;
+            targetObject.DOScale(Vector3.one, 0.2f);
+            var control = targetObject.GetComponent<BrokenControl>();
             if (control) {
                 // The holder transform is handed over as the tween id, so tweens on it can be
                 // looked up through the control.
