@@ -47,7 +47,7 @@ public class ObjectTarget : EffectWidget {
     /// </summary>
     private void LoadJson(JsonData Json_LineData) {
         //0物体本身  1是目标物体
-        IsTarget = (int.Parse(Json_LineData["istarger"].ToString()));
+        IsTarget = int.Parse(Json_LineData["istarger"].ToString());
         //测试是否需要初始化Z轴
         float objz = float.Parse(Json_LineData["objz"].ToString());
         //物体的移动方式
