@@ -93,7 +93,6 @@ public class EditorLis : EffectWidget
         SetFloat_1.gameObject.SetActive(false);
         SetRotate.gameObject.SetActive(false);
         SetName.gameObject.SetActive(false);
-        SetFloat_1.gameObject.SetActive(false);
         SetFloat_2.gameObject.SetActive(false);
 
         switch (EditorTypr)
@@ -168,10 +167,10 @@ public class EditorLis : EffectWidget
     }
     private void OnTimeChanged(string arg0)
     {
-        float direction = 0;
-        if (float.TryParse(arg0, out direction))
+        float time = 0;
+        if (float.TryParse(arg0, out time))
         {
-            ED_ChangeTime?.Invoke(direction);
+            ED_ChangeTime?.Invoke(time);
         }
     }
     private void OnEndEditTime(string arg0)
@@ -200,10 +199,10 @@ public class EditorLis : EffectWidget
     }
     private void OnChangedFloat_1(string arg0)
     {
-        float direction = 0;
-        if (float.TryParse(arg0, out direction))
+        float value = 0;
+        if (float.TryParse(arg0, out value))
         {
-            ED_Changed_Float_1?.Invoke(direction);
+            ED_Changed_Float_1?.Invoke(value);
         }
     }
     private void OnEndEdit_Float_1(string arg0)
@@ -218,10 +217,10 @@ public class EditorLis : EffectWidget
     }
     private void OnChangedFloat_2(string arg0)
     {
-        float direction = 0;
-        if (float.TryParse(arg0, out direction))
+        float value = 0;
+        if (float.TryParse(arg0, out value))
         {
-            ED_Changed_Float_2?.Invoke(direction);
+            ED_Changed_Float_2?.Invoke(value);
         }
     }
     private void OnEndEdit_Float_2(string arg0)
@@ -286,8 +285,8 @@ public class EditorLis : EffectWidget
     {
         if (Btn_SetDirection_01 != null)
         {
-            MTUtils.FindComponent<RectTransform>(Btn_SetDirection_01.gameObject, "false").gameObject.SetActive(direction == -1 ? true : false);
-            MTUtils.FindComponent<RectTransform>(Btn_SetDirection_01.gameObject, "true").gameObject.SetActive(direction == 1 ? true : false);
+            MTUtils.FindComponent<RectTransform>(Btn_SetDirection_01.gameObject, "false").gameObject.SetActive(direction == -1);
+            MTUtils.FindComponent<RectTransform>(Btn_SetDirection_01.gameObject, "true").gameObject.SetActive(direction == 1);
             ValueDirection_01 = direction;
         }
     }
