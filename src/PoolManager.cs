@@ -76,7 +76,7 @@ public class PoolManager : Singleton<PoolManager>
                 prefab = Resources.Load<GameObject>(path + objName);
                 _prefabs.Add(objName, prefab);
             }
-            obj = Instantiate(prefab, parent) as GameObject;
+            obj = Instantiate(prefab, parent);
             // Setting the name to objName is what lets RecycleObj return the object to this pool.
             obj.name = objName;
             return obj;
