@@ -47,7 +47,7 @@ public class UGUIHUD : EffectWidget
         ObjPos = Camera.main.WorldToViewportPoint(Tager.position);
         ObjPos.x = sCanvas.sizeDelta.x * ObjPos.x;
         ObjPos.y = sCanvas.sizeDelta.y * ObjPos.y;
-        this.Rect_HUDUI.GetComponent<RectTransform>().anchoredPosition = ObjPos;
+        this.Rect_HUDUI.anchoredPosition = ObjPos;
     }
 
 }
