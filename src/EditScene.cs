@@ -15,6 +15,6 @@ public class EditScene : MonoBehaviour
         // Created up front but hidden until needed.
         GameObject Adaptive_W = MTUtils.InstantiateDump("UI/Prefabs/Edit/Adaptive_W", GameObject.Find("Canvas"));
         Adaptive_W.name = "Adaptive_W";
-        Adaptive_W.gameObject.SetActive(false);
+        Adaptive_W.SetActive(false);
     }
 }
