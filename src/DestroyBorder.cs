@@ -4,13 +4,13 @@ public class DestroyBorder : MonoBehaviour
 {
     void Awake()
     {
-        var p2 = gameObject.GetComponent<ColliderMessage>();
+        gameObject.GetComponent<ColliderMessage>();
     }
         
     /// <summary>
     /// Enter events arrive here, and the border takes no action on contact.
     /// </summary>
-    void OnColliderMessageEnter(Collider2D ball, ColliderMessage p2)
+    void OnColliderMessageEnter(Collider2D ball, ColliderMessage message)
     {
     }
 }
