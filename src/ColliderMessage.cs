@@ -35,7 +35,6 @@ public class ColliderMessage : MonoBehaviour {
     }
 
     void OnTriggerEnter(Collider ball) {
-        ball.gameObject.GetComponent<ColliderMessage>();
         if (ED_TriggerEnter != null) {
             ED_TriggerEnter(ball, this);
         }
