@@ -80,9 +80,7 @@ public class SkinPanel : EffectWidget
         CommodityItem item = GameObject.Instantiate(Model_Commodity, sListScrollRect.transform);
         item.ED_OnClickSelect = OnSelectSkin;
         item.name = "PlayerRank_" + dataIndex;
-        {
-            mDic_CommodityItem.Add(modelIndex, item);
-        }
+        mDic_CommodityItem.Add(modelIndex, item);
         return item.transform;
     }
     /// <summary>
