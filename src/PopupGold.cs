@@ -10,13 +10,13 @@ public class PopupGold : MonoBehaviour
     {
         GameObject obj = PoolManager.Instance.CreatePool("gold/PopupGold", PoolType.Object);
         obj.transform.position = transform.position;
-        var ss=obj.GetComponent<Gold>();
+        var gold=obj.GetComponent<Gold>();
         if (callback!=null)
         {
-            ss.ED_OnHide += callback;
+            gold.ED_OnHide += callback;
         }
         // Always marks the piece as boss gold, so it vanishes the moment it lands.
-        ss.Activate(true);
+        gold.Activate(true);
         Rigidbody rigidbody = obj.GetComponent<Rigidbody>();
         // The local direction leans mostly upward, with a sideways spread of ±0.2 and an upward
         // part of 0.6 to 1.0. Turning it into a world point and subtracting the position gives a
@@ -25,6 +25,6 @@ public class PopupGold : MonoBehaviour
         Vector3 worldDir = transform.TransformPoint(dir);
         // Speed is random between 3 and throwForce, so throwForce should be at least 3.
         rigidbody.velocity = (worldDir - transform.position).normalized * Random.Range(3f, throwForce);
-        return ss;
+        return gold;
     }
 }
