@@ -61,11 +61,11 @@ public class GameApplication : MTApplicationImp
 		if (pause)
 		{
 	        // Seconds since the last resume, taken from s_game_time.
-	        int diss = (int)(System.DateTime.Now - GameArchives.s_game_time).TotalSeconds;
+	        int seconds = (int)(System.DateTime.Now - GameArchives.s_game_time).TotalSeconds;
 
             var key = "background";
             var Dictionary = new Dictionary<string, object>();
-            Dictionary.Add("time", diss);
+            Dictionary.Add("time", seconds);
             Dictionary.Add("Number", GameArchives.OnLineGameTimes);
             Dictionary.Add("allNumber", GameArchives.LevelIndex);
             Dictionary.Add("outLv", GameArchives.t_play_map_key);
