@@ -3,7 +3,6 @@ using System.Collections;
 [RequireComponent(typeof(ParticleSystem))]
 public class AutoDestructParticleSystem : MonoBehaviour
 {
-    public delegate Event ED_Void();
     public ED_Void DestroyCall;
 
     public static ParticleSystem Generate(string particlepath, Vector3 positionInWorld)
