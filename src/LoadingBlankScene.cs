@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using Object = System.Object;
 
 public class LoadingBlankScene : MonoBehaviour
 {
