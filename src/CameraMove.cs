@@ -8,7 +8,7 @@ using UnityEngine;
 public class CameraMove : MonoBehaviour
 {
     public Camera GameCamera;
-    public UnityEngine.GameObject Target;
+    public GameObject Target;
     public Vector3 TargetOffset = Vector3.zero;
     public float Height = 8;
     public float MinHeight;
