@@ -45,8 +45,8 @@ public class GoldPanel : MonoBehaviour
         {
             // Each click opens a new SkinPanel under the object named "Canvas", so repeated clicks
             // can stack several of them.
-            SkinPanel SkinEditor = PanelManager.Create<SkinPanel>("UI/Prefabs/SkinPanel", GameObject.Find("Canvas"), null, PanelManager.CloseType.None, 0.9f, Ease.InOutSine, null, 0f);
-            EventOpenShop?.Invoke(SkinEditor);
+            SkinPanel skinPanel = PanelManager.Create<SkinPanel>("UI/Prefabs/SkinPanel", GameObject.Find("Canvas"), null, PanelManager.CloseType.None, 0.9f, Ease.InOutSine, null, 0f);
+            EventOpenShop?.Invoke(skinPanel);
         }
     }
 }
