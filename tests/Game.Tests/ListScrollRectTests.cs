@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>ListScrollRect as SKinPanel and EditMapLis use it: a Content under a 300-high viewport, 100-high items.</summary>
+    /// <summary>ListScrollRect as SkinPanel and EditMapLis use it: a Content under a 300-high viewport, 100-high items.</summary>
     public class ListScrollRectTests : TestWorld
     {
         readonly List<int> mMade = new List<int>();
